@@ -1,0 +1,72 @@
+using System;
+using System.Windows.Forms;
+using NetExpressCommonUtils;
+using NetExpressCore;
+using Gecko;
+using Gecko.Events;
+using Gecko.Interop;
+using NetExpressCommonUtils.Constantes;
+using NetExpressCommonUtils.WebClient;
+using NetExpressCommonUtils.Browser;
+using LorneDex;
+using System.Drawing.Imaging;
+using NetExpressCommonUtils.Image;
+using NetExpressCommonUtils.Log;
+using NetExpressCommonUtils.Download;
+using NetExpressCore.Favicon;
+using NetExpressCommonUtils.Cookies;
+using NetExpressCommonUtils.Internet;
+using System.Linq;
+
+namespace NetExpressCore
+{
+    public class NetExpressWebBrowserGecko : GeckoWebBrowser, IDisposable
+    {
+        public bool isPageComplete = false;
+
+        protected bool certificateIsValid = true;
+
+        public NetExpressWebBrowserGecko()
+        {
+            this.NSSError += onNssError;
+
+        }
+
+
+        private void onNssError(Object sender, GeckoNSSErrorEventArgs newsse)
+        {
+            String mensagemEsperada = Constantes.OK;
+            NetExpressWebBrowserGecko gwb = (NetExpressWebBrowserGecko)sender;
+
+            if (newsse.Uri.AbsoluteUri.StartsWith("svn"))
+            {
+                CertOverrideService.RememberRecentBadCert(newsse.Uri);
+
+                gwb.Navigate(newsse.Uri.AbsoluteUri);
+                newsse.Handled = true;
+            }
+
+            if (newsse.Uri.AbsolutePath.Contains("generateNFe"))
+            {
+                if (newsse.Message.ToUpper().Contains(mensagemEsperada.ToUpper()))
+                {
+                    CertOverrideService_FaultClient(newsse.Uri);
+                    newsse.Handled = true;
+                    return;
+                }
+            }
+            else
+            {
+                this.certificateIsValid = false;
+            }
+        }
+
+        private void CertOverrideService_FaultClient(Uri webSite)
+        {
+            CertOverrideService.RememberRecentBadCert(webSite);
+
+            this.Navigate(webSite.AbsoluteUri);
+
+        }
+    }
+}
