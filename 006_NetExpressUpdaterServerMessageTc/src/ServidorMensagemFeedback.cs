@@ -209,7 +209,7 @@ namespace NetExpressUpdaterServerMessage.Tcp
 		protected override void Escutar()
 		{
 			var log = new LogInfo(NetExpressUpdaterLogger.Instance, this) {Funcao = "Escutar()"};
-			log.log("Iniciando Servidor...", LogLevel.Debug);
+			log.log("Iniciando Servidor...", LogLevel.DEBUG);
 			var continuarEscuta = true;
 			_listener.Start();
 			log.log("Servidor iniciado, esperando cliente...");
@@ -294,7 +294,7 @@ namespace NetExpressUpdaterServerMessage.Tcp
 				}
 				catch (Exception e)
 				{
-					log.log("Falha ao processar cliente.", LogLevel.Erro, e);
+					log.log("Falha ao processar cliente.", LogLevel.ERROR, e);
 				}
 			}
 			log.log("Parando Thread...");
@@ -402,7 +402,7 @@ namespace NetExpressUpdaterServerMessage.Tcp
 			var log = new LogInfo(NetExpressUpdaterLogger.Instance,
 				this) { Funcao = "ExecutarInstalador(string)" };
 
-            log.log("Processo removido, iniciando instalador.", LogLevel.Debug);
+            log.log("Processo removido, iniciando instalador.", LogLevel.DEBUG);
 
             try
 			{
@@ -511,19 +511,19 @@ namespace NetExpressUpdaterServerMessage.Tcp
 					{
 						log.log(
 							"Assinatura é invalida. Assinatura de arquivo ou de algum pacote relacionado no XML foi modificada.",
-							LogLevel.Erro);
+							LogLevel.ERROR);
 
                         var erroAssinatura = new FeedbackObj(iData.Identity);
                         erroAssinatura.Tipo = FeedbackObj.TipoAcao.Erro;
                         erroAssinatura.Erro.Texto = "Erro ao verificar assinatura do arquivo.";
-                        log.log("Enviando erro de assinatura do pacote " + iData.Identity, LogLevel.Erro);
+                        log.log("Enviando erro de assinatura do pacote " + iData.Identity, LogLevel.ERROR);
                         EnqueueStatusInstalacao(erroAssinatura);
                     }
 				}
 			}
 			catch (Exception ex)
 			{
-				log.log("A tentativa de instalar o arquivo " + iData.Caminho + " falhou!",LogLevel.Erro, ex);
+				log.log("A tentativa de instalar o arquivo " + iData.Caminho + " falhou!",LogLevel.ERROR, ex);
 			}
 		}
 
