@@ -18,7 +18,7 @@ namespace App
 			// A timestamped path is taken once when the logger is first created, so one file
 			// serves the whole run.
 			string path = StoragePaths.GetTimestampedPath();
-			logger = new LorneDex.Logger(new FileAppender(path), LogLevel.TRACE);
+			logger = new LorneDex.Logger(new FileAppender(path), LogLevel.DEBUG);
 		}
 
 		public static void Enable()
@@ -42,7 +42,7 @@ namespace App
 
 			LorneDex.LogInfo info = new LorneDex.LogInfo(logger, source);
 			info.Funcao = function;
-			info.log(message, LorneDex.LogLevel.TRACE);
+			info.log(message, LorneDex.LogLevel.DEBUG);
 		}
 
 		public static void Write(string source, string function, string message, Exception exception)
@@ -59,7 +59,7 @@ namespace App
 
 			LorneDex.LogInfo info = new LorneDex.LogInfo(logger, source);
 			info.Funcao = function;
-			info.log(message, LorneDex.LogLevel.TRACE, exception);
+			info.log(message, LorneDex.LogLevel.DEBUG, exception);
 		}
 	}
 }

@@ -9,7 +9,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using System.Diagnostics;
-using NetExpressUpdaterUtil.Version;
 using System.Threading;
 using LorneDex;
 using App;
@@ -81,6 +80,21 @@ namespace NetExpressAtualizacaoExec
             }
         }
 
+        /// <summary>
+        /// The installation of a local signed package: a Cscript installer with feedback and no
+        /// dependencies or packages.
+        /// </summary>
+        private InstallerData Execution(string caminho)
+        {
+            InstallerData data = new InstallerData();
+            data.Caminho = caminho;
+            data.Identity = new Random((int)DateTime.Now.Ticks).Next();
+            data.Tipo = InstallerData.ProgramType.Cscript;
+            data.HasFeedbackProgress = true;
+            data.UpdateInfo = new UpdateInfo();
+            return data;
+        }
+
         private void OnRunProgramRequired(object sender, ProgramStatusEventArgs e)
         {
             System.Diagnostics.Process exec = new System.Diagnostics.Process();
@@ -114,7 +128,7 @@ namespace NetExpressAtualizacaoExec
 
         private void InstallerStatusChanged(object sender, ProgramStatusEventArgs e)
         {
-            if (e.Feedback.Tipo == FeedbackObj.TipoAcao.PROGRESSO)
+            if (e.Feedback.Tipo == FeedbackObj.TipoAcao.ProgressoUpdate)
             {
                 if (e.Feedback.Identity == installerData.Identity)
                 {
@@ -137,7 +151,7 @@ namespace NetExpressAtualizacaoExec
                     }
                 }
             }
-            else if (e.Feedback.Tipo == FeedbackObj.TipoAcao.ERRO)
+            else if (e.Feedback.Tipo == FeedbackObj.TipoAcao.Erro)
             {
                 if (lblMensagemProgresso.InvokeRequired)
                 {
@@ -151,7 +165,7 @@ namespace NetExpressAtualizacaoExec
                 Thread x = new Thread(new ThreadStart(TerminarProcedimento));
                 x.Start();
             }
-            else if (e.Feedback.Tipo == FeedbackObj.TipoAcao.SUCESSO)
+            else if (e.Feedback.Tipo == FeedbackObj.TipoAcao.InstalacaoCompleta)
             {
                 LorneDex.LogInfo log = new LorneDex.LogInfo(NetExpressAtualizacaoExec.Log.NetExpressAtualizacaoExecLogger.Instance, (Object)this);
                 log.Funcao = "OnSuccess";

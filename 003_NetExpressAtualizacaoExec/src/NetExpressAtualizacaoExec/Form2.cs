@@ -41,11 +41,11 @@ namespace NetExpressAtualizacaoExec
 
         private void _instance_StatusChanged(object sender, ProgramStatusEventArgs e)
         {
-            if (e.Feedback.Tipo == FeedbackObj.TipoAcao.MudanaProgresso)
+            if (e.Feedback.Tipo == FeedbackObj.TipoAcao.ProgressoUpdate)
             {
                 AlterarProgresso(e.Feedback.Progresso);
             }
-            else if (e.Feedback.Tipo == FeedbackObj.TipoAcao.Finalizado)
+            else if (e.Feedback.Tipo == FeedbackObj.TipoAcao.InstalacaoCompleta)
             {
                 AlterarProgresso(new ProgressoObj(100,Mensagens.INSTALACAO_FINALIZADA));
                 Thread t = new Thread(new ThreadStart(ThreadFinalizar));

@@ -103,7 +103,7 @@ namespace NetExpressAtualizacaoExec.Log
             }
             else
             {
-                urlLogEndNovo += arquivoLog.LastWriteTime.Month;
+                urlLogEndNovo += "-" + arquivoLog.LastWriteTime.Month;
             }
             if (arquivoLog.LastWriteTime.Day < 10)
             {
@@ -111,7 +111,7 @@ namespace NetExpressAtualizacaoExec.Log
             }
             else
             {
-                urlLogEndNovo += arquivoLog.LastWriteTime.Day;
+                urlLogEndNovo += "-" + arquivoLog.LastWriteTime.Day;
             }
 
             urlLogEndNovo += "." + extensao;

@@ -34,7 +34,7 @@ namespace NetExpressAtualizacaoExec.Log
                 if (_instance == null)
                 {
                     string current = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
-                    current = current.Replace(@"file:\","");
+                    current = current.Replace(@"file:\","").Replace("file:", "");
 
                     _instance = new NetExpressAtualizacaoExecLogger(current);
 
