@@ -47,8 +47,8 @@ namespace Bootstrap
             catch (Exception ex)
             {
                 string text2 = ex.ToString();
-                logInfo.log(StringResources.GetString(3786) + text2, LorneDex.LogLevel.Error);
-                logInfo.log(StringResources.GetString(3881) + text2, LorneDex.LogLevel.Error);
+                logInfo.log(StringResources.GetString(3786) + text2, LorneDex.LogLevel.ERROR);
+                logInfo.log(StringResources.GetString(3881) + text2, LorneDex.LogLevel.ERROR);
                 return null;
             }
         }
@@ -97,7 +97,7 @@ namespace Bootstrap
             NetExpressLogInfo netExpressLogInfo = new NetExpressLogInfo(NetExpressLogger.getInstance().Logger, StringResources.GetString(3951));
             netExpressLogInfo.Funcao = StringResources.GetString(4154);
             netExpressLogInfo.log(StringResources.GetString(4179));
-            netExpressLogInfo.log(StringResources.GetString(4224), LorneDex.LogLevel.Error);
+            netExpressLogInfo.log(StringResources.GetString(4224), LorneDex.LogLevel.ERROR);
             try
             {
                 netExpressLogInfo.log(StringResources.GetString(4289));
@@ -112,8 +112,8 @@ namespace Bootstrap
             catch (Exception ex)
             {
                 string text2 = ex.ToString();
-                netExpressLogInfo.log(StringResources.GetString(3786) + text2, LorneDex.LogLevel.Error);
-                netExpressLogInfo.log(StringResources.GetString(3881) + text2, LorneDex.LogLevel.Error);
+                netExpressLogInfo.log(StringResources.GetString(3786) + text2, LorneDex.LogLevel.ERROR);
+                netExpressLogInfo.log(StringResources.GetString(3881) + text2, LorneDex.LogLevel.ERROR);
                 return null;
             }
         }

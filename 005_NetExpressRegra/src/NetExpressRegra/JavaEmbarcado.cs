@@ -320,6 +320,7 @@ namespace NetExpressRegra
             var wList = Path.Combine(NetExpressCommonUtils.Constantes.NetExpressConstantes.APPLICATION_USED_FOLDER, StaticValues.WLIST_NAME);
             logger.log("NetExpressJvJson.iniciarProcessamentoParaJavaEmbarcado() - wList configurado");
             JavaInfo.WHITE_URLS = new JvWhitelistReader().ReadWhitelist(wList);
+            JavaInfo.jvInfosJson = new JvInfosReader().ReadJvInfos(wList);
             logger.log("NetExpressJvJson.iniciarProcessamentoParaJavaEmbarcado() - lendo crossover");
             if (JavaInfo.WHITE_URLS == null)
             {

@@ -1,5 +1,4 @@
 using Bootstrap;
-using NetExpressCommonUtils.Comm.Util;
 using NetExpressCommonUtils.Constantes;
 using NetExpressCommonUtils.Log;
 using System;
