@@ -4,18 +4,12 @@ using NetExpressCommonUtils;
 using NetExpressCore;
 using Gecko;
 using Gecko.Events;
-using Gecko.Interop;
 using NetExpressCommonUtils.Constantes;
-using NetExpressCommonUtils.WebClient;
-using NetExpressCommonUtils.Browser;
 using LorneDex;
 using System.Drawing.Imaging;
 using NetExpressCommonUtils.Image;
 using NetExpressCommonUtils.Log;
-using NetExpressCommonUtils.Download;
 using NetExpressCore.Favicon;
-using NetExpressCommonUtils.Cookies;
-using NetExpressCommonUtils.Internet;
 using System.Linq;
 
 namespace NetExpressCore

@@ -1,10 +1,8 @@
 using System;
 using System.Windows.Forms;
 using Gecko;
-using Gecko.Cache;
 using Gecko.DOM;
 using Gecko.Events;
-using Gecko.Net;
 using NetExpressCore;
 using NetExpressCommonUtils;
 using NetExpressCommonUtils.Constantes;
@@ -128,7 +126,7 @@ namespace NetExpressCore.ConfiguracaoGeckoFx
                 GeckoPreferences.User["network.proxy.authentication_password"] = configProxy.Senha;
                 log.log("Tamanho do password do proxy: " + configProxy.Senha.Length);
 
-                GeckoPreferences.User["network.proxy.ssl"] = 1;
+                GeckoPreferences.User["network.proxy.type"] = 1;
                 log.log("SSL proxy HABILITADO " + 1);
 
                 GeckoPreferences.User["network.proxy.ssl"] = configProxy.Servidor;

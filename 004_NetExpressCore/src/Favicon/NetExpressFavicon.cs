@@ -2,7 +2,6 @@ using Gecko;
 using Gecko.Collections;
 using Gecko.DOM;
 using NetExpressCommonUtils.Image;
-using NetExpressCommonUtils.WebClient;
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
