@@ -411,7 +411,7 @@ namespace App
                 LogLevel loglevel = NetExpressLogger.getInstance().Logger.GetLogLevel();
                 // The log level is raised for the duration of this method and restored just before
                 // it returns. If an exception escapes first, the raised level stays in effect.
-                NetExpressLogger.getInstance().Logger.SetLevel(LogLevel.INFORM);
+                NetExpressLogger.getInstance().Logger.SetLevel(LogLevel.INFO);
                 log.log("X: " + removeUltimasDuasBarras(urlConvert));
                 
                 log.log("Cache4");

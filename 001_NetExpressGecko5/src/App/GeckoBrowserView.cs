@@ -331,7 +331,7 @@ namespace App
 			// is not cleared here, so it stays set until the next CreateWindow2 clears it.
 			if (this.navigationState.IsRedirectPending)
 			{
-				NetExpressWebBrowserGecko netExpressWebBrowserGecko = this.browserHost.CreateBrowserTab();
+				NetExpressWebBrowserGecko netExpressWebBrowserGecko = this.browserHost.AddNewTabCreateWindow();
 				e.WebBrowser = netExpressWebBrowserGecko;
 				netExpressWebBrowserGecko.Navigate(this.navigationState.RedirectUrl);
 			}
@@ -344,7 +344,7 @@ namespace App
 				if (!this.openInCurrentBrowser)
 				{
 					netExpressLogInfo.log("Abri em nova tab");
-					NetExpressWebBrowserGecko netExpressWebBrowserGecko2 = this.browserHost.CreateBrowserTab();
+					NetExpressWebBrowserGecko netExpressWebBrowserGecko2 = this.browserHost.AddNewTabCreateWindow();
 					e.WebBrowser = netExpressWebBrowserGecko2;
 					// After a tab has been opened this resets openInCurrentBrowser to true, so the
 					// next popup defaults to this browser unless CreateWindow2 says otherwise.
@@ -457,7 +457,7 @@ namespace App
 			netExpressLogInfo.log("ONG2");
 			// The host is marked incomplete before validation, so it stays incomplete even when
 			// the navigation is cancelled. Only DocumentCompleted sets it back to true.
-			host.SetPageComplete(false);
+			host.SetPageLoaded(false);
 			netExpressLogInfo.log("ONG3");
 			int num = new DomainXmlProcessor().ValidateUrl(uri.ToString());
 			if (num == 1)
@@ -874,7 +874,7 @@ namespace App
 		{
 			BrowserHost host = BrowserHost.GetInstance();
 			TabItem tabItem = host.GetSelectedTab();
-			host.CloseTab(tabItem);
+			host.RemoveTab(tabItem);
 		}
 
 		/// <summary>
@@ -917,7 +917,7 @@ namespace App
 			netExpressLogInfo.log("NBG5");
 			BrowserHost host = BrowserHost.GetInstance();
 			netExpressLogInfo.log("NBG6");
-			host.SetPageComplete(true);
+			host.SetPageLoaded(true);
 			netExpressLogInfo.log("NBG7");
 			this.UpdateCertificateButton(canvas);
 			netExpressLogInfo.log("NBG8");

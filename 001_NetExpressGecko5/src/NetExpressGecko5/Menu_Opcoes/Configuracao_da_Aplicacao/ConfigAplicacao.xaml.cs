@@ -225,7 +225,7 @@ namespace NetExpressGecko5.Menu_Opcoes.Configuracao_da_Aplicacao
             int retornoSPDeleteFavorito = parametroManager.ClearFavorites();
             // The in-memory favourite is cleared along with the stored one, and the label is then
             // rebuilt from the repository.
-            App.BrowserState.oFavorito = null;
+            App.BrowserState.Favorite = null;
             this.montarLabelCookieEFavorito();
         }
 
