@@ -6,11 +6,15 @@ using System.Text;
 using NetExpressUpdaterUtil.Comm.Data;
 using Xunit;
 
+// The tests share fixed ports and process-wide state (LorneDex's ConfigLog, JavaInfo, the engine's
+// preferences, PATH), so none runs in parallel with another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace NetExpress.Tests
 {
     /// <summary>
     /// The updater service as its Main runs it, in a child process; disposing ends its input, which
-    /// stops it. The tests that start it share one collection, because its ports are fixed.
+    /// stops it.
     /// </summary>
     public sealed class ServicoAtualizacao : IDisposable
     {
@@ -72,10 +76,5 @@ namespace NetExpress.Tests
                 return pacote;
             }
         }
-    }
-
-    [CollectionDefinition("Servico", DisableParallelization = true)]
-    public class ServicoCollection
-    {
     }
 }

@@ -28,7 +28,10 @@ namespace App
                 if (tab != null && tab.Content == null && !"+".Equals(tab.Header)) {
                     GeckoBrowserView page = CreateWindowPage(ref backButton, ref forwardButton, ref tab, browserHost);
                     tabControl.SelectedItem = tab;
-                    page.Navigate(BrowserState.Favorite != null ? BrowserState.Favorite.Url : BrowserState.HomeUrl);
+                    // The page's navigation handlers use BrowserHost.GetInstance(), which is set
+                    // once Initialize returns, so the first navigation waits for the dispatcher.
+                    string url = BrowserState.Favorite != null ? BrowserState.Favorite.Url : BrowserState.HomeUrl;
+                    tabControl.Dispatcher.BeginInvoke(new System.Action(() => page.Navigate(url)));
                     break;
                 }
             }

@@ -39,37 +39,34 @@ namespace App
 
         private void BackButton_Click(object sender, RoutedEventArgs e)
         {
-            GeckoBrowserView page = browserHost.GetCurrentPage();
-            if (page != null)
-                page.GoBack();
+            OnCurrentPage(page => page.GoBack());
         }
 
         private void ForwardButton_Click(object sender, RoutedEventArgs e)
         {
-            GeckoBrowserView page = browserHost.GetCurrentPage();
-            if (page != null)
-                page.GoForward();
+            OnCurrentPage(page => page.GoForward());
         }
 
         private void StopButton_Click(object sender, RoutedEventArgs e)
         {
-            GeckoBrowserView page = browserHost.GetCurrentPage();
-            if (page != null)
-                page.Stop();
+            OnCurrentPage(page => page.Stop());
         }
 
         private void ReloadButton_Click(object sender, RoutedEventArgs e)
         {
-            GeckoBrowserView page = browserHost.GetCurrentPage();
-            if (page != null)
-                page.Reload();
+            OnCurrentPage(page => page.Reload());
         }
 
         private void CertificateButton_Click(object sender, RoutedEventArgs e)
         {
+            OnCurrentPage(page => MessageBox.Show((page.IsCertificateValid() ? "Conexão segura (HTTPS): " : "Conexão não segura: ") + page.Url.Host, Messages.Title));
+        }
+
+        private void OnCurrentPage(System.Action<GeckoBrowserView> action)
+        {
             GeckoBrowserView page = browserHost.GetCurrentPage();
             if (page != null)
-                MessageBox.Show((page.IsCertificateValid() ? "Conexão segura (HTTPS): " : "Conexão não segura: ") + page.Url.Host, Messages.Title);
+                action(page);
         }
 
         private void CloseTabButton_Click(object sender, RoutedEventArgs e)
