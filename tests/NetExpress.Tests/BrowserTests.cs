@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
 using System.ServiceModel;
+using System.Text;
 using System.Threading;
 using App;
 using Mono.Data.Sqlite;
@@ -12,6 +12,7 @@ using NetExpressCommonUtils.DAO;
 using NetExpressCommonUtils.Entidade;
 using NetExpressGecko5.AtualizadorNetExpress;
 using NetExpressGecko5.SplashScreen;
+using NetExpressGecko5.UpdateNetExpress.AtualizacaoNE;
 using Xunit;
 
 namespace NetExpress.Tests
@@ -96,50 +97,48 @@ namespace NetExpress.Tests
         [Fact]
         public void DownloadDependencesSavesTheFilesInTempUnderTheirNames()
         {
-            var arquivos = new Dictionary<string, string> { { "dominio.v2.xml", "dominios" }, { "wlist.json", "{}" } };
-            var servidor = new HttpListener();
-            servidor.Prefixes.Add("http://127.0.0.1:47192/");
-            servidor.Start();
-            new Thread(() =>
+            using (var servidor = new ServidorHttp(47192))
             {
-                while (servidor.IsListening)
-                {
-                    try
-                    {
-                        var contexto = servidor.GetContext();
-                        string conteudo;
-                        lock (arquivos)
-                        {
-                            if (!arquivos.TryGetValue(contexto.Request.QueryString["arquivo"], out conteudo))
-                                contexto.Response.StatusCode = 404;
-                        }
-                        if (conteudo != null)
-                        {
-                            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(conteudo);
-                            contexto.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                        }
-                        contexto.Response.Close();
-                    }
-                    catch (Exception)
-                    {
-                    }
-                }
-            }) { IsBackground = true }.Start();
-            try
-            {
+                servidor.Arquivos["/netexpress?arquivo=dominio.v2.xml"] = Encoding.UTF8.GetBytes("dominios");
+                servidor.Arquivos["/netexpress?arquivo=wlist.json"] = Encoding.UTF8.GetBytes("{}");
                 var downloads = new DownloadDependences();
+
                 Assert.True(downloads.downloadDominioDependence());
                 Assert.Equal("dominios", File.ReadAllText(Path.Combine(Utils.getTempPath(), "dominio.v2.xml")));
                 Assert.Equal(3, downloads.downloadJsonsJavaEmbarcado());
                 Assert.Equal("{}", File.ReadAllText(Path.Combine(Utils.getTempPath(), "wlist.json")));
 
-                lock (arquivos) arquivos.Clear();
+                lock (servidor.Arquivos) servidor.Arquivos.Clear();
                 Assert.False(downloads.downloadDominioDependence());
                 Assert.Equal(1, downloads.downloadJsonsJavaEmbarcado());
             }
-            finally
+        }
+
+        [Fact]
+        public void UpdateDownloadsItsFilesAndRunsThemThroughTheUpdaterWindow()
+        {
+            string json = "{\"1p0\": {\"1p0\": {\"NomeExecutavel\": \"NetExpress.TestInstaller.exe.sig\", \"Url\": \"http://127.0.0.1:47194/setup\","
+                + " \"UrlsDepends\": [{\"NomeExecutavel\": \"dependencia.dll.sig\", \"Url\": \"http://127.0.0.1:47194/dependencia\"}],"
+                + " \"Packages\": [{\"NomeExecutavel\": \"pacote.zip.sig\", \"Url\": \"http://127.0.0.1:47194/pacote\", \"HashUrl\": \"h1\"}],"
+                + " \"HashUrl\": \"h0\", \"DataLimite\": \"\", \"DataAtual\": \"\", \"IsExe\": \"false\", \"FeedbackWindow\": true}}}";
+            string pasta = Path.Combine(Utils.getTempPath(), "NetExpressAtualizacao");
+            string logJanela = ServicoAtualizacao.Pasta.TrimEnd('/') + "APP_ROOT/NetExpressAtualizacaoExec.log";
+            File.Delete(logJanela);
+            using (new ServicoAtualizacao())
+            using (var servidor = new ServidorHttp(47194))
             {
-                servidor.Stop();
+                servidor.Arquivos["/setup"] = File.ReadAllBytes(ServicoAtualizacao.Pacote(null).Caminho);
+                servidor.Arquivos["/dependencia"] = ServicoAtualizacao.Assinar(Encoding.UTF8.GetBytes("dependencia"));
+                servidor.Arquivos["/pacote"] = ServicoAtualizacao.Assinar(Encoding.UTF8.GetBytes("pacote"));
+
+                Assert.Equal(0, new NetExpressPopupUpdate(json).exibirJanela());
+
+                for (int i = 0; i < 300 && !(File.Exists(logJanela) && File.ReadAllText(logJanela).Contains("Procedimento finalizado")); i++)
+                    Thread.Sleep(200);
+                Assert.Contains("Procedimento finalizado com suces", File.ReadAllText(logJanela));
+                Assert.Equal("dependencia", File.ReadAllText(Path.Combine(pasta, "dependencia.dll")));
+                Assert.Equal("pacote", File.ReadAllText(Path.Combine(pasta, "pacote.zip")));
+                Assert.False(File.Exists(Path.Combine(pasta, "atualizacao.dat")));
             }
         }
 

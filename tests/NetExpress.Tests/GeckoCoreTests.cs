@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Net;
-using System.Threading;
 using Gecko;
 using NetExpressCommonUtils;
 using NetExpressCommonUtils.Constantes;
@@ -61,41 +59,21 @@ namespace NetExpress.Tests
         [Fact]
         public void FaviconIsFetchedFromThePageHost()
         {
-            int porta = 80; // the favicon address is built from the host alone, on the default port
-            string pedido = null;
-            byte[] png;
+            // The favicon's address is built from the page's host alone, so the page is on the
+            // default port.
+            using (var servidor = new ServidorHttp(80))
             using (var icone = new Bitmap(16, 16))
-            using (var ms = new MemoryStream())
+            using (var png = new MemoryStream())
             {
-                icone.Save(ms, ImageFormat.Png);
-                png = ms.ToArray();
-            }
-            var servidor = new HttpListener();
-            servidor.Prefixes.Add("http://127.0.0.1:" + porta + "/");
-            servidor.Start();
-            var atendimento = new Thread(() =>
-            {
-                var contexto = servidor.GetContext();
-                pedido = contexto.Request.Url.AbsolutePath;
-                contexto.Response.OutputStream.Write(png, 0, png.Length);
-                contexto.Response.Close();
-            });
-            atendimento.Start();
-            try
-            {
+                icone.Save(png, ImageFormat.Png);
+                servidor.Arquivos["/favicon.ico"] = png.ToArray();
                 var browser = new NetExpressWebBrowserGecko();
-                browser.Navigate("http://127.0.0.1:" + porta + "/pagina.html");
+                browser.Navigate("http://127.0.0.1/pagina.html");
 
                 Image imagem = new NetExpressFavicon().GetFavIcon(browser);
 
-                Assert.NotNull(imagem);
                 Assert.Equal(16, imagem.Width);
-                Assert.Equal("/favicon.ico", pedido);
-            }
-            finally
-            {
-                atendimento.Join(5000);
-                servidor.Close();
+                Assert.Equal(new[] { "/favicon.ico" }, servidor.Pedidos);
             }
         }
     }
