@@ -143,6 +143,24 @@ namespace NetExpress.Tests
         }
 
         [Fact]
+        public void CookieCleaningCountsTheRowsOfTheProfilesCookieDatabase()
+        {
+            string perfil = Path.Combine(Path.GetTempPath(), "perfil-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(perfil);
+            using (var conexao = new SqliteConnection("Data Source=" + Path.Combine(perfil, "cookies.sqlite")))
+            {
+                conexao.Open();
+                new SqliteCommand("CREATE TABLE moz_cookies (id INTEGER PRIMARY KEY, name TEXT); INSERT INTO moz_cookies (name) VALUES ('a'), ('b');", conexao).ExecuteNonQuery();
+            }
+            Gecko.Xpcom.ProfileDirectory = perfil;
+            var cookie = new NetExpressGecko5.Menu_Opcoes.Configuracao_da_Aplicacao.ConfiguracaoCookie.Cookie();
+
+            cookie.LimparCookie();
+
+            Assert.Equal(2, cookie.NumeroLinhasAntes);
+        }
+
+        [Fact]
         public void UpdateCheckerComparesTheServiceReplyWithTheVersion()
         {
             var host = new ServiceHost(typeof(ServicoAtualizadorFalso), new Uri("http://127.0.0.1:47193/"));
