@@ -8,7 +8,6 @@ namespace NetExpressUpdaterUtil.Utils
     public abstract class ThreadProcesso
     {
         protected int _timeWait = 1000;
-        private Thread _thread;
         private volatile bool _executando;
         private readonly ManualResetEvent _parar = new ManualResetEvent(false);
 
@@ -30,8 +29,7 @@ namespace NetExpressUpdaterUtil.Utils
                     return;
                 _executando = true;
                 _parar.Reset();
-                _thread = new Thread(Executar) { IsBackground = true };
-                _thread.Start();
+                new Thread(Executar) { IsBackground = true }.Start();
             }
         }
 
