@@ -122,7 +122,7 @@ namespace NetExpress.Tests
                 + " \"Packages\": [{\"NomeExecutavel\": \"pacote.zip.sig\", \"Url\": \"http://127.0.0.1:47194/pacote\", \"HashUrl\": \"h1\"}],"
                 + " \"HashUrl\": \"h0\", \"DataLimite\": \"\", \"DataAtual\": \"\", \"IsExe\": \"false\", \"FeedbackWindow\": true}}}";
             string pasta = Path.Combine(Utils.getTempPath(), "NetExpressAtualizacao");
-            string logJanela = ServicoAtualizacao.Pasta.TrimEnd('/') + "APP_ROOT/NetExpressAtualizacaoExec.log";
+            string logJanela = UpdaterWindowTests.LogJanela;
             File.Delete(logJanela);
             using (new ServicoAtualizacao())
             using (var servidor = new ServidorHttp(47194))

@@ -16,7 +16,7 @@ namespace NetExpress.Tests
         /// Where the window's logger writes: "APP_ROOT\NetExpressAtualizacaoExec.log" after the
         /// program's folder.
         /// </summary>
-        static readonly string LogJanela = ServicoAtualizacao.Pasta.TrimEnd('/') + "APP_ROOT/NetExpressAtualizacaoExec.log";
+        internal static readonly string LogJanela = ServicoAtualizacao.Pasta.TrimEnd('/') + "APP_ROOT/NetExpressAtualizacaoExec.log";
 
         /// <summary>
         /// Runs the window as the browser starts it and gives its log once it has ended itself.
