@@ -205,9 +205,7 @@ namespace App {
                 // Removes without asking; DeleteTab is the confirming variant.
                 tabControl.Items.Remove(tab);
                 log.log("DAB7");
-                // The "+" tab keeps Count above zero, so this branch is reached only if every
-                // item, "+" included, is gone.
-                if (tabControl.Items.Count <= 0) {
+                if (tabControl.Items.Count <= 1) {
                     log.log("DAB8");
                     GeckoBrowserView pageNew = AddNewTab();
                 }
@@ -244,8 +242,7 @@ namespace App {
                     log.log("DAB6");
                     tabControl.Items.Remove(tab);
                     log.log("DAB7");
-                    // As in RemoveTab, this only runs once the "+" tab is gone too.
-                    if (tabControl.Items.Count <= 0) {
+                    if (tabControl.Items.Count <= 1) {
                         log.log("DAB8");
                         GeckoBrowserView pageNew = AddNewTab();
                     }

@@ -18,11 +18,6 @@ namespace App
         public BrowserTabManager(ref Button backButton, ref Button forwardButton, ref TabControl tabControl, BrowserHost browserHost)
         {
             this.tabControl = tabControl;
-            tabControl.SelectionChanged += (sender, e) => {
-                if (e.Source == this.tabControl && browserHost.IsActive()) {
-                    browserHost.UpdateButtons();
-                }
-            };
             foreach (object item in tabControl.Items) {
                 TabItem tab = item as TabItem;
                 if (tab != null && tab.Content == null && !"+".Equals(tab.Header)) {
@@ -35,6 +30,13 @@ namespace App
                     break;
                 }
             }
+            // Attached once the first tab is selected: BrowserHost holds its tab manager only
+            // after this constructor returns.
+            tabControl.SelectionChanged += (sender, e) => {
+                if (e.Source == this.tabControl && browserHost.IsActive()) {
+                    browserHost.UpdateButtons();
+                }
+            };
         }
 
         public GeckoBrowserView GetCurrentPage() {
