@@ -1,6 +1,8 @@
 using System;
+using System.Collections;
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Threading;
 using NetExpressAtualizacaoExec.Log;
 using NetExpressUpdaterUtil.Log;
@@ -50,6 +52,8 @@ namespace NetExpress.Tests
                 Assert.False(File.Exists(arquivo));
                 Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(data.Caminho), "NetExpress.TestInstaller.exe")));
             }
+            // A data file reads back the updater's own types only.
+            Assert.Throws<SerializationException>(() => Util.ByteArrayToObject(Util.ObjectToByteArray(new ArrayList())));
         }
 
         [Fact]

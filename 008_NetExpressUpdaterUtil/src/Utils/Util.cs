@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using NetExpressUpdaterUtil.Comm.Data;
@@ -25,7 +27,31 @@ namespace NetExpressUpdaterUtil.Utils
         {
             using (MemoryStream ms = new MemoryStream(bytes))
             {
-                return new BinaryFormatter().Deserialize(ms);
+                return new BinaryFormatter { Binder = new TiposDoAtualizador() }.Deserialize(ms);
+            }
+        }
+
+        /// <summary>
+        /// Reads back only the updater's own data types, with the enums, strings and lists they
+        /// hold; a body naming any other type is refused.
+        /// </summary>
+        private sealed class TiposDoAtualizador : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type tipo = Type.GetType(typeName + ", " + assemblyName, true);
+                if (!Permitido(tipo))
+                    throw new SerializationException("Tipo não permitido: " + tipo.FullName);
+                return tipo;
+            }
+
+            private static bool Permitido(Type tipo)
+            {
+                if (tipo.IsArray)
+                    return Permitido(tipo.GetElementType());
+                if (tipo.IsGenericType)
+                    return tipo.GetGenericTypeDefinition() == typeof(List<>) && Permitido(tipo.GetGenericArguments()[0]);
+                return tipo.Assembly == typeof(Util).Assembly || tipo.IsEnum || tipo.IsPrimitive || tipo == typeof(string);
             }
         }
 
