@@ -43,8 +43,9 @@ namespace LorneDex
                 }
                 try
                 {
-                    logLevel = xml.SelectSingleNode("//LogLevel").InnerText;
-                    endLog = xml.SelectSingleNode("//EndLog").InnerText;
+                    // A setting missing from the file takes its value from the fallback above.
+                    logLevel = xml.SelectSingleNode("//LogLevel")?.InnerText ?? "INFO";
+                    endLog = xml.SelectSingleNode("//EndLog")?.InnerText ?? "\\Logs\\log.log";
                 }
                 catch { };
 

@@ -17,6 +17,7 @@ namespace LorneDex
         Exception _excecao;
         Logger _logger;
         LogLevel _level;
+        bool _registrandoFalha;
         public LogInfo(Logger logger, string classe) { _logger = logger; this._classe = classe; }
         public LogInfo(Logger logger, Object obj)
         {
@@ -61,9 +62,14 @@ namespace LorneDex
             }
             catch (Exception ex)
             {
-                // An exception from the logger is logged again at DEBUG; if that call also throws,
-                // the recursion repeats.
-                this.log(ex.ToString(), LogLevel.DEBUG);
+                // An exception from the logger is logged once at DEBUG; if that call also throws,
+                // it is dropped.
+                if (!_registrandoFalha)
+                {
+                    _registrandoFalha = true;
+                    this.log(ex.ToString(), LogLevel.DEBUG);
+                    _registrandoFalha = false;
+                }
             }
         }
         public void log(String mensagem, LogLevel level, Exception ex)

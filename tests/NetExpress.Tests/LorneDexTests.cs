@@ -35,6 +35,10 @@ namespace NetExpress.Tests
             Assert.Equal(2, lines.Length);
             Assert.EndsWith(" - Classe: [Classe1] - Função: [Funcao1] - aviso", lines[0]);
             Assert.EndsWith(" - Classe: [Classe1] - Função: [Funcao1] - falha", lines[1]);
+
+            // An entry without a class makes every write throw; the call still returns.
+            Logger debug = new Logger(new FileAppender(Path.Combine(folder, "debug.log")), LogLevel.DEBUG);
+            new LogInfo(debug, (string)null).log("sem classe", LogLevel.ERROR);
         }
 
         [Fact]

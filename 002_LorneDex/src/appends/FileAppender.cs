@@ -68,9 +68,9 @@ namespace LorneDex.appends
 
             // The path is split on every dot, so only the text after the last dot is kept as the
             // extension; for "C:\Logs\log.log" on 5 March 2024 the new name is
-            // "C:\Logs\log20240305.log".
+            // "C:\Logs\log20240305.log", and a path without any dot just ends with the date.
             string[] iten = nomeArquivo.Split('.');
-            string end = iten[iten.Length - 1];
+            string end = iten.Length > 1 ? "." + iten[iten.Length - 1] : "";
             string novoNome = iten[0];
             for (int i = 1; i < iten.Length - 1; i++)
             {
@@ -94,7 +94,7 @@ namespace LorneDex.appends
             {
                 novoNome += arq.LastWriteTime.Day;
             }
-            novoNome += "." + end;
+            novoNome += end;
             try
             {
                 // If the dated name already exists the move fails silently and the old file keeps
@@ -119,6 +119,14 @@ namespace LorneDex.appends
             catch (Exception ex)
             {
                 this.Exception = ex;
+                // The file is released even when the failed line cannot be flushed either.
+                try
+                {
+                    s.Dispose();
+                }
+                catch (Exception)
+                {
+                }
                 return false;
             }
             s.Close();
@@ -169,15 +177,15 @@ namespace LorneDex.appends
                     {
                         this.Exception = ex;
                         // On a write failure the exception is kept in the Exception property and
-                        // false is returned; failures opening the file are swallowed below and
-                        // still report true.
+                        // false is returned; so it is when the file cannot be opened, below.
                         return false;
                     }
                     s.Close();
                 }
-            }catch (Exception)
+            }catch (Exception ex)
             {
-
+                this.Exception = ex;
+                return false;
             }
             return true;
         }

@@ -77,6 +77,9 @@ namespace NetExpressAtualizacaoExec
             catch (Exception ex)
             {
                 AppLogger.Write("AtualizacaoForm", ResourceStrings.DecodeString(1168), ResourceStrings.DecodeString(1355), ex);
+                OnProgramExecutionFailed(this, EventArgs.Empty);
+                Thread x = new Thread(new ThreadStart(TerminarProcedimento));
+                x.Start();
             }
         }
 

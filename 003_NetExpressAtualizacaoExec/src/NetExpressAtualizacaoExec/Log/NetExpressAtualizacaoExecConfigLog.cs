@@ -30,8 +30,8 @@ namespace NetExpressAtualizacaoExec.Log
                 {
                     doc.LoadXml("<config> <global-log-level>DEBUG</global-log-level> <save-log-local>APP_ROOT\\NetExpressAtualizacaoExec.log</save-log-local> </config>");
                 }
-                levelLog = doc.SelectSingleNode("//global-log-level").InnerText;
-                endLog = doc.SelectSingleNode("//save-log-local").InnerText;
+                levelLog = doc.SelectSingleNode("//global-log-level")?.InnerText ?? "DEBUG";
+                endLog = doc.SelectSingleNode("//save-log-local")?.InnerText ?? "APP_ROOT\\NetExpressAtualizacaoExec.log";
             }
             catch
             {

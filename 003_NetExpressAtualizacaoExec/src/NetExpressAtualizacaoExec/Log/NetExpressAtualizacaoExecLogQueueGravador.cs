@@ -84,9 +84,9 @@ namespace NetExpressAtualizacaoExec.Log
             // e.g. "C:\\logs\\exec.log" written on 2 March 2024 becomes
             // "C:\\logs\\exec2024-03-02.log".
             string[] urlLogEndAux = urlLogEnd.Split('.');
-            string extensao = urlLogEndAux[urlLogEndAux.Length - 1];
+            string extensao = urlLogEndAux.Length > 1 ? "." + urlLogEndAux[urlLogEndAux.Length - 1] : "";
             // A path whose folders hold dots is rebuilt by the loop below; a path without any dot
-            // repeats its whole text as the extension.
+            // just ends with the date.
             string urlLogEndNovo = urlLogEndAux[0];
             for (int i = 1; i < urlLogEndAux.Length - 1; i++)
             {
@@ -114,7 +114,7 @@ namespace NetExpressAtualizacaoExec.Log
                 urlLogEndNovo += "-" + arquivoLog.LastWriteTime.Day;
             }
 
-            urlLogEndNovo += "." + extensao;
+            urlLogEndNovo += extensao;
 
             // A failed move, such as a target of that name already existing, is ignored and
             // writing continues into the old file.
@@ -162,19 +162,19 @@ namespace NetExpressAtualizacaoExec.Log
                     //Cria as pastas que estão faltando.
                     try
                     {
-                        // Each prefix of the path that ends in a backslash is passed to
-                        // FileInfo.Create.
+                        // Each prefix of the path that ends in a backslash is a folder, created
+                        // when missing.
                         string[] cmd = urllogEnd.Split('\\');
 
                         string enderecoArquivoLog = "";
-                        FileInfo fi;
+                        DirectoryInfo fi;
                         for (int i = 0; i < cmd.Length - 1; i++)
                         {
                             enderecoArquivoLog += cmd[i] + "\\";
-                            fi = new FileInfo(enderecoArquivoLog);
+                            fi = new DirectoryInfo(enderecoArquivoLog);
                             if (!fi.Exists)
                             {
-                                FileStream fs = fi.Create();
+                                fi.Create();
                             }
                         }
 

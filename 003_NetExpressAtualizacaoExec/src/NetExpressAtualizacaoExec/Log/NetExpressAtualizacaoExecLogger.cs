@@ -23,8 +23,6 @@ namespace NetExpressAtualizacaoExec.Log
         {
             NetExpressAtualizacaoExecConfigLog aux = new NetExpressAtualizacaoExecConfigLog(dataPath);
             this.SetLevel(NetExpressAtualizacaoExecConfigLog.getLogLevel());
-            LorneDex.appends.FileAppender app = new LorneDex.appends.FileAppender(NetExpressAtualizacaoExecConfigLog.getEndLog());
-            this.AddAppender(app);
         }
 
         public static NetExpressAtualizacaoExecLogger Instance
