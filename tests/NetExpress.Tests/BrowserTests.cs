@@ -34,7 +34,23 @@ namespace NetExpress.Tests
             Assert.Equal(0, processor.ValidateUrl("banco-teste.example/inicio"));
             Assert.Equal(1, processor.ValidateUrl("https://xbanco-teste.example/"));
             Assert.Equal(1, processor.ValidateUrl("https://desconhecido.example/"));
+            Assert.Equal(1, processor.ValidateUrl("https://desconhecido.example/?volta=about:blank"));
             Assert.Equal(0, processor.ValidateUrl("http://servidor.com/o-obb-ws"));
+        }
+
+        [Fact]
+        public void SecurityComponentInstallGivesTenWhenTheUpdaterCannotStart()
+        {
+            string atualizador = Path.Combine(Utils.getPathStartupApplication(), "NetExpressAtualizacaoExec.exe");
+            File.Move(atualizador, atualizador + ".fora");
+            try
+            {
+                Assert.Equal(10, new SecurityComponentInstaller().InstallSecurityComponent());
+            }
+            finally
+            {
+                File.Move(atualizador + ".fora", atualizador);
+            }
         }
 
         [Fact]

@@ -49,7 +49,8 @@ namespace App
                     // The updater runs on a separate STA thread, and Join blocks the caller until
                     // that thread ends. The caller only gets its result back after the updater
                     // process has finished.
-                    ThreadStart ts = new ThreadStart(() => { log.log("RI1"); this.RunProcess(); });
+                    bool iniciou = false;
+                    ThreadStart ts = new ThreadStart(() => { log.log("RI1"); iniciou = this.RunProcess(); });
                     Thread t = new Thread(ts);
                     log.log("RI2");
                     t.SetApartmentState(ApartmentState.STA);
@@ -60,19 +61,22 @@ namespace App
                     // there. This catch only sees failures from creating, configuring, starting or
                     // joining the thread.
                     t.Join();
+                    if (!iniciou)
+                    {
+                        return 10;
+                    }
                 }
                 catch (Exception e)
                 {
                     log.log("Erro: " + e.StackTrace);
-                    // Returns 10 only when the thread setup itself fails. A failed or crashed
-                    // updater still ends in 0, because RunProcess logs its own errors and never
-                    // rethrows.
+                    // Returns 10 when the thread setup itself fails; an updater that could not be
+                    // started or waited for gives 10 above.
                     return 10;
                 }
                 log.log("Fim runInstall");
                 return 0;
         }
-            private void RunProcess()
+            private bool RunProcess()
             {
                 NetExpressLogInfo log = new NetExpressLogInfo(NetExpressLogger.getInstance().Logger, "ProcessamentoInstalacaoComponente");
                 log.Funcao = "runProcess";
@@ -98,11 +102,16 @@ namespace App
             }
             catch (Exception ex)
             {
-                // Failures from Start or WaitForExit are only logged and not reported to the
-                // caller.
+                // Failures from Start or WaitForExit are logged and reported to the caller.
                 log.log("Erro: " + ex.Message.ToString() + "\n" + ex.StackTrace.ToString());
+                return false;
+            }
+            finally
+            {
+                p.Dispose();
             }
             log.log("Fim runProcess");
+            return true;
         }
 
         #endregion
@@ -153,8 +162,8 @@ namespace App
             }
 
             /// <summary>
-            /// Replaces the destination with a fresh copy. The existing file is deleted first
-            /// because File.Copy without overwrite throws when the target exists.
+            /// Replaces the destination with a fresh copy. A copy that fails leaves the existing
+            /// file as it was and gives false, so the caller tries its next source.
             /// </summary>
             public bool MoveToAppData(string pathXmlTemp)
             {
@@ -168,15 +177,18 @@ namespace App
                 log.log("MPANE2");
                 string pathXmlDestino = Path.Combine(appPathNetExpress, dominioXml);
                 log.log("MPANE3: " + pathXmlDestino);
-                if (File.Exists(pathXmlDestino))
-                {
-                    log.log("MPANE7.1");
-                    File.Delete(pathXmlDestino);
-                }
                 log.log("MPANE8");
-                // IO errors here are not caught and propagate to the caller. The Exists check that
-                // follows only covers the copy finishing without leaving a file.
-                File.Copy(pathXmlTemp, pathXmlDestino);
+                // The Exists check that follows only covers the copy finishing without leaving a
+                // file.
+                try
+                {
+                    File.Copy(pathXmlTemp, pathXmlDestino, true);
+                }
+                catch (Exception e)
+                {
+                    log.log("MPANE9: " + e.Message);
+                    return false;
+                }
                 if(!File.Exists(pathXmlDestino))
                 {
                     log.log("MPANE9");
@@ -475,9 +487,8 @@ namespace App
                 log.Funcao = "validaUrl";
                 log.log("Iniciando validaUrl");
                 url = limpaSujeiraCache(url);
-                // Any URL that contains "about:blank" anywhere is accepted before parsing or any
-                // domain check.
-                if (url.Contains("about:blank"))
+                // The blank page itself is accepted before parsing or any domain check.
+                if (url.StartsWith("about:blank"))
                 {
                     log.log("VUL0 about blank: " + url);
                     return 0;

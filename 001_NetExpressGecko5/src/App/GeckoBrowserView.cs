@@ -272,12 +272,13 @@ namespace App
 				this.keepWindowUnassigned = true;
 			}
 			// By operator precedence, "impressaoCertSeg.jsf" is ignored whether or not the popup
-			// is trusted. The other two pages are ignored only when trusted. This branch leaves
-			// IsRedirectPending as it was, so an earlier pending redirect still wins in
+			// is trusted. The other two pages are ignored only when trusted. This branch clears
+			// IsRedirectPending, so an earlier popup's redirect does not win in
 			// Browser_CreateWindow.
 			if (this.IsTrustedPopup(e) && (e.Uri.Contains("paginaHelpLocal.do") || e.Uri.Contains("confirmarDesbloqueioSenhaMaster")) || e.Uri.Contains("impressaoCertSeg.jsf"))
 			{
 				this.ignoreNewWindow = true;
+				this.navigationState.IsRedirectPending = false;
 			}
 			else
 			{
@@ -305,10 +306,12 @@ namespace App
 						this.openInCurrentBrowser = true;
 					}
 				}
-				// Logoff always stays in the current browser, overriding the tab decision above.
+				// Logoff always stays in the current browser, overriding the tab and redirect
+				// decisions above.
 				if (e.Uri.Contains("ibpjlogin/logoff.jsf?"))
 				{
 					this.openInCurrentBrowser = true;
+					this.navigationState.IsRedirectPending = false;
 				}
 				if (e.Uri.ToUpper().Contains("salvarComo".ToUpper()))
 				{
@@ -328,7 +331,7 @@ namespace App
 			netExpressLogInfo.Funcao = "NetExpressWebBrowserGeckoInView_CreateWindow";
 			netExpressLogInfo.log("Iniciando NetExpressWebBrowserGeckoInView_CreateWindow");
 			// A pending redirect takes priority over ignoreNewWindow and openInCurrentBrowser. It
-			// is not cleared here, so it stays set until the next CreateWindow2 clears it.
+			// is not cleared here; the next CreateWindow2 sets or clears it.
 			if (this.navigationState.IsRedirectPending)
 			{
 				NetExpressWebBrowserGecko netExpressWebBrowserGecko = this.browserHost.AddNewTabCreateWindow();

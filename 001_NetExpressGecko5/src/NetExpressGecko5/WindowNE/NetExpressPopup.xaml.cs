@@ -64,7 +64,7 @@ namespace NetExpressGecko5.WindowNE {
             logPopUp.Funcao = "_newbg_CreateWindow2";
             logPopUp.log("Iniciando _newbg_CreateWindow2");
             _nepopup = new NetExpressPopup();
-            _nepopup.Show();
+            e.WebBrowser = _nepopup.New();
             logPopUp.log("Fim _newbg_CreateWindow2");
         }
         
@@ -88,8 +88,11 @@ namespace NetExpressGecko5.WindowNE {
             {
                 this.Width = 755;
                 this.Height = 600;
-                _nepopup.Width = 800;
-                _nepopup.Height = 800;
+                if (_nepopup != null)
+                {
+                    _nepopup.Width = 800;
+                    _nepopup.Height = 800;
+                }
                 _newbg.Width = 755;
                 _newbg.Height = 600;
             }
