@@ -29,7 +29,6 @@ namespace NetExpressCore
 
         private void onNssError(Object sender, GeckoNSSErrorEventArgs newsse)
         {
-            String mensagemEsperada = Constantes.OK;
             NetExpressWebBrowserGecko gwb = (NetExpressWebBrowserGecko)sender;
 
             if (newsse.Uri.AbsoluteUri.StartsWith("svn"))
@@ -40,27 +39,8 @@ namespace NetExpressCore
                 newsse.Handled = true;
             }
 
-            if (newsse.Uri.AbsolutePath.Contains("generateNFe"))
-            {
-                if (newsse.Message.ToUpper().Contains(mensagemEsperada.ToUpper()))
-                {
-                    CertOverrideService_FaultClient(newsse.Uri);
-                    newsse.Handled = true;
-                    return;
-                }
-            }
-            else
-            {
-                this.certificateIsValid = false;
-            }
-        }
-
-        private void CertOverrideService_FaultClient(Uri webSite)
-        {
-            CertOverrideService.RememberRecentBadCert(webSite);
-
-            this.Navigate(webSite.AbsoluteUri);
-
+            // A certificate error on a page is never accepted: the certificate is invalid.
+            this.certificateIsValid = false;
         }
     }
 }

@@ -2,7 +2,9 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Reflection;
 using Gecko;
+using Gecko.Events;
 using NetExpressCommonUtils;
 using NetExpressCommonUtils.Constantes;
 using NetExpressCore;
@@ -37,6 +39,13 @@ namespace NetExpress.Tests
             Assert.Null(GeckoPreferences.User["network.proxy.authentication_username"]);
 
             Directory.CreateDirectory(NetExpressConstantes.APPLICATION_USED_FOLDER);
+            File.WriteAllText(arquivo, "<ConfigProxy><Servidor>proxy.livre</Servidor><Porta>8080</Porta></ConfigProxy>");
+            new GeckoConfiguracoes().carregarConfiguracoesProxy();
+            Assert.Equal(1, GeckoPreferences.User["network.proxy.type"]);
+            Assert.Equal("proxy.livre", GeckoPreferences.User["network.proxy.http"]);
+            Assert.Equal("proxy.livre", GeckoPreferences.User["network.proxy.ssl"]);
+            Assert.Null(GeckoPreferences.User["network.proxy.authentication_username"]);
+
             File.WriteAllText(arquivo, "<ConfigProxy><Servidor>proxy.corp</Servidor><Porta>3128</Porta>"
                 + "<Dominio>CORP</Dominio><Usuario>ana</Usuario><Senha>segredo</Senha></ConfigProxy>");
             try
@@ -51,9 +60,27 @@ namespace NetExpress.Tests
             Assert.Equal(1, GeckoPreferences.User["network.proxy.type"]);
             Assert.Equal("proxy.corp", GeckoPreferences.User["network.proxy.ssl"]);
             Assert.Equal(3128, GeckoPreferences.User["network.proxy.ssl_port"]);
+            Assert.Equal(3128, GeckoPreferences.User["network.proxy.http_port"]);
             Assert.Equal("proxy.corp", GeckoPreferences.User["network.proxy.socks"]);
             Assert.Equal(@"CORP\ana", GeckoPreferences.User["network.proxy.authentication_username"]);
             Assert.Equal("segredo", GeckoPreferences.User["network.proxy.authentication_password"]);
+        }
+
+        [Fact]
+        public void ACertificateErrorIsNeverAcceptedAndMarksThePageInvalid()
+        {
+            var browser = new NetExpressWebBrowserGecko();
+            var erro = new GeckoNSSErrorEventArgs(new Uri("https://nfe.example/ws/generateNFe"), "Peer's certificate is not OK");
+
+            // Raised as the engine raises it on a certificate error.
+            var nssError = (EventHandler<GeckoNSSErrorEventArgs>)typeof(GeckoWebBrowser)
+                .GetField("NSSError", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(browser);
+            nssError(browser, erro);
+
+            Assert.False(erro.Handled);
+            Assert.Equal("about:blank", browser.Url.ToString());
+            Assert.False((bool)typeof(NetExpressWebBrowserGecko)
+                .GetField("certificateIsValid", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(browser));
         }
 
         [Fact]

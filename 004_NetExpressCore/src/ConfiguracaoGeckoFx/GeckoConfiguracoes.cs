@@ -125,23 +125,29 @@ namespace NetExpressCore.ConfiguracaoGeckoFx
 
                 GeckoPreferences.User["network.proxy.authentication_password"] = configProxy.Senha;
                 log.log("Tamanho do password do proxy: " + configProxy.Senha.Length);
-
-                GeckoPreferences.User["network.proxy.type"] = 1;
-                log.log("SSL proxy HABILITADO " + 1);
-
-                GeckoPreferences.User["network.proxy.ssl"] = configProxy.Servidor;
-                log.log("Servidor SSL do proxy "+configProxy.Servidor);
-
-                GeckoPreferences.User["network.proxy.ssl_port"] = configProxy.Porta;
-                log.log("PORTA SSL proxy " + configProxy.Porta);
-
-                GeckoPreferences.User["network.proxy.socks"] = configProxy.Servidor;
-                log.log("Servidor SOCKS do proxy " + configProxy.Servidor);
-
-                GeckoPreferences.User["network.proxy.socks_port"] = configProxy.Porta;
-                log.log("PORTA SOCKS proxy " + configProxy.Porta);
-                
             }
+
+            // The proxy's server is used with or without credentials.
+            GeckoPreferences.User["network.proxy.type"] = 1;
+            log.log("SSL proxy HABILITADO " + 1);
+
+            GeckoPreferences.User["network.proxy.http"] = configProxy.Servidor;
+            log.log("Servidor HTTP do proxy " + configProxy.Servidor);
+
+            GeckoPreferences.User["network.proxy.http_port"] = configProxy.Porta;
+            log.log("PORTA HTTP proxy " + configProxy.Porta);
+
+            GeckoPreferences.User["network.proxy.ssl"] = configProxy.Servidor;
+            log.log("Servidor SSL do proxy "+configProxy.Servidor);
+
+            GeckoPreferences.User["network.proxy.ssl_port"] = configProxy.Porta;
+            log.log("PORTA SSL proxy " + configProxy.Porta);
+
+            GeckoPreferences.User["network.proxy.socks"] = configProxy.Servidor;
+            log.log("Servidor SOCKS do proxy " + configProxy.Servidor);
+
+            GeckoPreferences.User["network.proxy.socks_port"] = configProxy.Porta;
+            log.log("PORTA SOCKS proxy " + configProxy.Porta);
 
             log.log("============================================");
         }        

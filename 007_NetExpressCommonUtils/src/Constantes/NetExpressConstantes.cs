@@ -25,9 +25,4 @@ namespace NetExpressCommonUtils.Constantes
     {
         public const string VERSAO_APLICACAO = NetExpressConstantes.VERSAO;
     }
-
-    public static class Constantes
-    {
-        public const string OK = "OK";
-    }
 }
