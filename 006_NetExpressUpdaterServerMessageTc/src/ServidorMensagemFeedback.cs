@@ -192,10 +192,13 @@ namespace NetExpressUpdaterServerMessage.Tcp
 		/// <returns></returns>
 		public int GetQuantidadeStatus(int identity)
 		{
-			if (this._filaDeFeedbacks.ContainsKey(identity))
+			lock (this._filaDeFeedbacks)
 			{
-				var fila = this._filaDeFeedbacks[identity];
-				return fila == null ? 0 : fila.Count;
+				if (this._filaDeFeedbacks.ContainsKey(identity))
+				{
+					var fila = this._filaDeFeedbacks[identity];
+					return fila == null ? 0 : fila.Count;
+				}
 			}
 			return 0;
 		}
@@ -216,9 +219,10 @@ namespace NetExpressUpdaterServerMessage.Tcp
 			OnIniciado(EventArgs.Empty);
 			while (continuarEscuta)
 			{
+				TcpClient client = null;
 				try
 				{
-					var client = _listener.AcceptTcpClient();
+					client = _listener.AcceptTcpClient();
 					var stream = client.GetStream();
 					var i = stream.ReadByte();
 
@@ -295,6 +299,11 @@ namespace NetExpressUpdaterServerMessage.Tcp
 				catch (Exception e)
 				{
 					log.log("Falha ao processar cliente.", LogLevel.ERROR, e);
+				}
+				finally
+				{
+					if (client != null)
+						client.Close();
 				}
 			}
 			log.log("Parando Thread...");
@@ -441,7 +450,10 @@ namespace NetExpressUpdaterServerMessage.Tcp
                     }
                     else
                     {
-                        EnviarStatusErroAoInstalar(iData.Identity, "Erro ao verificar assinatura do arquivo.");
+                        var erroAssinatura = new FeedbackObj(iData.Identity);
+                        erroAssinatura.Tipo = FeedbackObj.TipoAcao.Erro;
+                        erroAssinatura.Erro.Texto = "Erro ao verificar assinatura do arquivo.";
+                        EnqueueStatusInstalacao(erroAssinatura);
                     }
                  }
 				else

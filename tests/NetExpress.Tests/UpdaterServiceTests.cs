@@ -83,21 +83,24 @@ namespace NetExpress.Tests
             using (new ServicoAtualizacao())
             {
                 MensagemObj pergunta = null;
-                int ping = -1;
+                int ping = -1, depoisDoPing = 0;
                 var statuses = Instalar(ServicoAtualizacao.Pacote("pergunta"), e =>
                 {
                     pergunta = e.Feedback.Mensagem;
                     using (var client = new TcpClient())
                     {
                         client.Connect(IPAddress.Loopback, Constantes.PortasServidorFeedback);
+                        client.ReceiveTimeout = 5000;
                         client.GetStream().WriteByte(161);
                         ping = client.GetStream().ReadByte();
+                        depoisDoPing = client.GetStream().ReadByte();
                     }
                     NetExpressUpdaterComm.Instance.EnviarRespostaMensagem(e.Feedback.Mensagem, MensagemObj.MensagemObjResult.Yes);
                 });
 
                 Assert.Equal("Continuar?", pergunta.Texto);
                 Assert.Equal(RespostaFeedback.OK, ping);
+                Assert.Equal(-1, depoisDoPing);
                 Assert.Contains(statuses, s => s.Progresso.Mensagem == "Resposta: Yes");
                 Assert.Equal(FeedbackObj.TipoAcao.InstalacaoCompleta, statuses.Last().Tipo);
             }
