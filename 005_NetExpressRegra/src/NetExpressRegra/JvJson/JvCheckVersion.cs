@@ -63,20 +63,22 @@ namespace NetExpressRegra.JvJson
             }
             catch
             { }
+            process.Dispose();
             return executar;    
     	    
         }
 
         private void SaidaPadraoSetada(Object sendProcess, DataReceivedEventArgs saidaLinhaPadrao)
             {
-                // A null Data marks end of stream and must not be added.
+                // A null Data marks end of stream and must not be added. Both streams' handlers run
+                // on threads of their own, so each add holds the list.
                 if (saidaLinhaPadrao.Data != null)
-                    fListaSaida.Add(saidaLinhaPadrao.Data);
+                    lock (fListaSaida) fListaSaida.Add(saidaLinhaPadrao.Data);
             }
         private void SaidaErroSetada(Object sendProcess, DataReceivedEventArgs saidaLinhaPadrao)
             {
                 if (saidaLinhaPadrao.Data != null)
-                    fListaSaida.Add(saidaLinhaPadrao.Data);
+                    lock (fListaSaida) fListaSaida.Add(saidaLinhaPadrao.Data);
             }
     }
 }
