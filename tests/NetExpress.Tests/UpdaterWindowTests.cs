@@ -49,7 +49,7 @@ namespace NetExpress.Tests
                 string log = Executar("\"" + arquivo + "\"");
 
                 Assert.Single(log.Split('\n'), linha => linha.Contains("Procedimento finalizado com suces"));
-                Assert.Contains("[OnSuccess]  - Procedimento finalizado com suces", log);
+                Assert.Contains("Função: [OnSuccess] - Procedimento finalizado com suces", log);
                 Assert.False(File.Exists(arquivo));
                 Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(data.Caminho), "NetExpress.TestInstaller.exe")));
             }
@@ -66,7 +66,7 @@ namespace NetExpress.Tests
 
                 string log = Executar("-InstallMode local_path \"" + data.Caminho + "\"");
 
-                Assert.Contains("[OnSuccess]  - Procedimento finalizado com suces", log);
+                Assert.Contains("Função: [OnSuccess] - Procedimento finalizado com suces", log);
             }
         }
 

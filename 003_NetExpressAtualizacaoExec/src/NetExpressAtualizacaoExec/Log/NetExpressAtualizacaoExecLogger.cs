@@ -23,6 +23,8 @@ namespace NetExpressAtualizacaoExec.Log
         {
             NetExpressAtualizacaoExecConfigLog aux = new NetExpressAtualizacaoExecConfigLog(dataPath);
             this.SetLevel(NetExpressAtualizacaoExecConfigLog.getLogLevel());
+            LorneDex.appends.FileAppender app = new LorneDex.appends.FileAppender(NetExpressAtualizacaoExecConfigLog.getEndLog());
+            this.AddAppender(app);
         }
 
         public static NetExpressAtualizacaoExecLogger Instance
@@ -35,10 +37,6 @@ namespace NetExpressAtualizacaoExec.Log
                     current = current.Replace(@"file:\","").Replace("file:", "");
 
                     _instance = new NetExpressAtualizacaoExecLogger(current);
-
-                    NetExpressAtualizacaoExecLogQueueAppender app = new NetExpressAtualizacaoExecLogQueueAppender();
-
-                    _instance.AddAppender(app);
                 }
                 return _instance;
             }
