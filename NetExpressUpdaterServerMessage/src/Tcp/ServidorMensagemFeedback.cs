@@ -1,5 +1,3 @@
-#region
-
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -18,14 +16,10 @@ using NetExpressUpdaterUtil.Utils;
 using LorneDex;
 using File = System.IO.File;
 
-#endregion
-
 namespace NetExpressUpdaterServerMessage.Tcp
 {
 	public class ServidorMensagemFeedback : ServidorMensagem
 	{
-		private InstaladorFinalizadoEventHandler instaladorFinalizado;
-
 		private static ServidorMensagemFeedback servidorFeedback;
 
 		private Dictionary<int, Queue<FeedbackObj>> _filaDeFeedbacks;
@@ -41,33 +35,7 @@ namespace NetExpressUpdaterServerMessage.Tcp
 			this._filaDeMensagemResposta = new Dictionary<int, Queue<MensagemRespostaObj>>();
 		}
 
-		public event InstaladorFinalizadoEventHandler InstaladorFinalizado
-		{
-			add
-			{
-				InstaladorFinalizadoEventHandler eventHandler = this.instaladorFinalizado;
-				InstaladorFinalizadoEventHandler eventHandler2;
-				do
-				{
-					eventHandler2 = eventHandler;
-					InstaladorFinalizadoEventHandler value2 = (InstaladorFinalizadoEventHandler)Delegate.Combine(eventHandler2, value);
-					eventHandler = Interlocked.CompareExchange<InstaladorFinalizadoEventHandler>(ref this.instaladorFinalizado, value2, eventHandler2);
-				}
-				while (eventHandler != eventHandler2);
-			}
-			remove
-			{
-				InstaladorFinalizadoEventHandler eventHandler = this.instaladorFinalizado;
-				InstaladorFinalizadoEventHandler eventHandler2;
-				do
-				{
-                    eventHandler2 = eventHandler;
-					InstaladorFinalizadoEventHandler value2 = (InstaladorFinalizadoEventHandler)Delegate.Remove(eventHandler2, value);
-					eventHandler = Interlocked.CompareExchange<InstaladorFinalizadoEventHandler>(ref this.instaladorFinalizado, value2, eventHandler2);
-                }
-				while (eventHandler != eventHandler2);
-			}
-		}
+		public event InstaladorFinalizadoEventHandler InstaladorFinalizado;
 
 		/// <summary>
 		/// Obtém uma mensagem de resposta com o identificador dado, retorna caso a mensagem não exista.
@@ -279,14 +247,14 @@ namespace NetExpressUpdaterServerMessage.Tcp
 
 						case 164:
 							log.log("Tentando processar fim no cliente");
-							var bytes2 = new byte[4];
-							var bytesLidos2 = stream.Read(bytes2, 0, 4);
+							var bytes = new byte[4];
+							stream.Read(bytes, 0, 4);
 
-							var identity2 = BitConverter.ToInt32(bytes2, 0);
-							log.log("Fim de intalação de " + identity2 + " recebido.");
+							var identity = BitConverter.ToInt32(bytes, 0);
+							log.log("Fim de intalação de " + identity + " recebido.");
 
 							log.log("Enviando resposta");
-							Util.EnviarObjeto(stream, GetMensagemResposta(identity2));
+							Util.EnviarObjeto(stream, GetMensagemResposta(identity));
 							break;
 
 							#endregion
@@ -401,7 +369,7 @@ namespace NetExpressUpdaterServerMessage.Tcp
 	                return false;
 	            }
 	        }
-	        return assinaturaVerificada == true;
+	        return assinaturaVerificada;
 	    }
         /// <summary>
         /// Executa o instalador do pacote após verificar sua assinatura.
@@ -442,8 +410,8 @@ namespace NetExpressUpdaterServerMessage.Tcp
                                 log.log("Tentando iniciar instalador.");
                                 p.Start();
 
-                                var result = tLock.WaitOne(60000);
-                                var temp = tLock.Reset();
+                                tLock.WaitOne(60000);
+                                tLock.Reset();
                             }
                             EnviarStatusErroAoInstalar(iData.Identity, "Instalação do agente finalizada.");
                         }
@@ -513,7 +481,7 @@ namespace NetExpressUpdaterServerMessage.Tcp
 								p.Start();
 
 								log.log("Esperando o tempo para o VBS iniciar o arquivo. " + iData.TempoParaEsperar + "ms.");
-								var exited = p.WaitForExit(iData.TempoParaEsperar);
+								p.WaitForExit(iData.TempoParaEsperar);
 								log.log("Instalador executado.");
 								OnInstaladorFinalizado(new EventArgs());
 							}
@@ -573,8 +541,8 @@ namespace NetExpressUpdaterServerMessage.Tcp
 
         protected virtual void OnInstaladorFinalizado(EventArgs e)
         {
-            if (instaladorFinalizado != null)
-                this.instaladorFinalizado(this, e);
+            if (InstaladorFinalizado != null)
+                this.InstaladorFinalizado(this, e);
         }
 
         /// <summary>
