@@ -63,12 +63,12 @@ namespace App {
             // Inseri o Tab do botão mais na TabControl
             tabControl.Items.Insert(0, addTabItem);
             // Faz a carga da página inicial do browser
-            TabItem tabItem = CreateTabItem();
+            CreateTabItem();
             tabManager = new BrowserTabManager(ref backButton, ref forwardButton, ref tabControl, this);
         }
 
         void AddTabItem_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
-            GeckoBrowserView nova = AddNewTab();
+            AddNewTab();
         }
 
         string GetInitialTabName() {
@@ -143,7 +143,7 @@ namespace App {
             // The count includes the "+" tab, so at most five page tabs can be opened.
             if (tabControl.Items.Count >= 6) {
                 log.log("ANA2");
-                MessageBoxResult r = MessageBox.Show(AbaBrowserControleMensagem.LIMITE1);
+                MessageBox.Show(AbaBrowserControleMensagem.LIMITE1);
                 return null;
             }
 
@@ -167,7 +167,7 @@ namespace App {
             log.log("ANA1");
             if (tabControl.Items.Count >= 6) {
                 log.log("ANA2");
-                MessageBoxResult r = MessageBox.Show(AbaBrowserControleMensagem.LIMITE1);
+                MessageBox.Show(AbaBrowserControleMensagem.LIMITE1);
                 return null;
             }
 
@@ -207,7 +207,7 @@ namespace App {
                 log.log("DAB7");
                 if (tabControl.Items.Count <= 1) {
                     log.log("DAB8");
-                    GeckoBrowserView pageNew = AddNewTab();
+                    AddNewTab();
                 }
             }
             log.log("Fim deleteAbaBrowserBugOBBplus");
@@ -244,7 +244,7 @@ namespace App {
                     log.log("DAB7");
                     if (tabControl.Items.Count <= 1) {
                         log.log("DAB8");
-                        GeckoBrowserView pageNew = AddNewTab();
+                        AddNewTab();
                     }
                 }
             }

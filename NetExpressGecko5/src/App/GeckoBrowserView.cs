@@ -10,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Text;
-using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -18,8 +17,6 @@ namespace App
 {
     class GeckoBrowserView  : NetExpressWebBrowserGecko
 	{
-		private NovaAbaRequeridaHandler novaAbaRequerida;
-
 		private TabItem tabItem;
 
 		private Button backButton;
@@ -42,37 +39,7 @@ namespace App
 
 		private static int downloadHandlerCount = 0;
 
-		/// <summary>
-		/// Lock-free add and remove. The delegate is swapped in with CompareExchange and retried if
-		/// another thread changed it in between, so no handler is lost.
-		/// </summary>
-		private event NovaAbaRequeridaHandler NovaAbaRequerida
-		{
-			add
-			{
-				NovaAbaRequeridaHandler novaAbaRequeridaHandler = this.novaAbaRequerida;
-				NovaAbaRequeridaHandler novaAbaRequeridaHandler2;
-				do
-				{
-					novaAbaRequeridaHandler2 = novaAbaRequeridaHandler;
-					NovaAbaRequeridaHandler value2 = (NovaAbaRequeridaHandler)Delegate.Combine(novaAbaRequeridaHandler2, value);
-					novaAbaRequeridaHandler = Interlocked.CompareExchange<NovaAbaRequeridaHandler>(ref this.novaAbaRequerida, value2, novaAbaRequeridaHandler2);
-				}
-				while (novaAbaRequeridaHandler != novaAbaRequeridaHandler2);
-			}
-			remove
-			{
-				NovaAbaRequeridaHandler novaAbaRequeridaHandler = this.novaAbaRequerida;
-				NovaAbaRequeridaHandler novaAbaRequeridaHandler2;
-				do
-				{
-					novaAbaRequeridaHandler2 = novaAbaRequeridaHandler;
-					NovaAbaRequeridaHandler value2 = (NovaAbaRequeridaHandler)Delegate.Remove(novaAbaRequeridaHandler2, value);
-					novaAbaRequeridaHandler = Interlocked.CompareExchange<NovaAbaRequeridaHandler>(ref this.novaAbaRequerida, value2, novaAbaRequeridaHandler2);
-				}
-				while (novaAbaRequeridaHandler != novaAbaRequeridaHandler2);
-			}
-		}
+		private event NovaAbaRequeridaHandler NovaAbaRequerida;
 
 		public Button CertificateButton
 		{
@@ -123,10 +90,10 @@ namespace App
 		private void Browser_DomClick(object sender, DomMouseEventArgs e)
 		{
 			string title;
-			string text;
+			string classe;
 			string value;
 			string href;
-			string text2;
+			string onclick;
 			if (sender != null && e != null && e.Target != null)
 			{
 				if (sender is NetExpressWebBrowserGecko)
@@ -140,19 +107,19 @@ namespace App
 							GeckoElement geckoElement = e.Target.CastToGeckoElement();
 							title = geckoElement.GetAttribute("title");
 							title = ((title == null) ? "null" : title);
-							text = geckoElement.GetAttribute("class");
-							text = ((text == null) ? "null" : text);
+							classe = geckoElement.GetAttribute("class");
+							classe = ((classe == null) ? "null" : classe);
 							value = geckoElement.GetAttribute("value");
 							value = ((value == null) ? "null" : value);
 							href = geckoElement.GetAttribute("href");
 							href = ((href == null) ? "null" : href);
-							text2 = geckoElement.GetAttribute("onclick");
-							text2 = ((text2 == null) ? "null" : text2);
+							onclick = geckoElement.GetAttribute("onclick");
+							onclick = ((onclick == null) ? "null" : onclick);
 							// All five attribute tests must pass together. A missing attribute was
 							// replaced by the text "null", so Contains("null") accepts an element
 							// without that attribute. The title is the only attribute that must be
 							// present.
-							if (geckoElement != null && (title.Contains("Fechar") || title.Contains("Sair") || title.Contains("Voltar")) && (text.Contains("lnkSair") || text.Contains("btn-fechar") || text.Contains("null")) && (value.Contains("Sair")|| value.Contains("null")) && (href.Contains("javascript:;")|| href.Contains("postUrl")) && (text2.Contains("javascript:fecharSessao();") || text2.Contains("null")))
+							if (geckoElement != null && (title.Contains("Fechar") || title.Contains("Sair") || title.Contains("Voltar")) && (classe.Contains("lnkSair") || classe.Contains("btn-fechar") || classe.Contains("null")) && (value.Contains("Sair")|| value.Contains("null")) && (href.Contains("javascript:;")|| href.Contains("postUrl")) && (onclick.Contains("javascript:fecharSessao();") || onclick.Contains("null")))
 							{
 								this.CloseCurrentTab();
 							}
@@ -174,43 +141,30 @@ namespace App
 			netExpressLogInfo.log("SF2");
 			saveFileDialog.FileName = e.Filename;
 			netExpressLogInfo.log("SF3");
-			string[] array = e.Filename.Split(new char[]
-			{
-				'.'
-			});
+			string[] partesNome = e.Filename.Split('.');
 			netExpressLogInfo.log("SF4");
-			string text = "." + array[array.Length - 1];
+			string extensao = "." + partesNome[partesNome.Length - 1];
 			netExpressLogInfo.log("SF5");
-			saveFileDialog.Filter = string.Concat(new string[]
-			{
-				"Arquivos ",
-				array[array.Length - 1],
-				" (*",
-				text,
-				")|*",
-				text,
-				"|Todos os arquivos (*.*)|*.*"
-			});
+			saveFileDialog.Filter = "Arquivos " + partesNome[partesNome.Length - 1] + " (*" + extensao + ")|*" + extensao + "|Todos os arquivos (*.*)|*.*";
 			netExpressLogInfo.log("SF6");
-			bool? flag = new bool?(false);
-			// If the dialog throws, flag stays false and the download is cancelled below instead
+			bool? confirmado = false;
+			// If the dialog throws, confirmado stays false and the download is cancelled below instead
 			// of being left pending.
 			try
 			{
-				flag = saveFileDialog.ShowDialog(System.Windows.Application.Current.MainWindow);
+				confirmado = saveFileDialog.ShowDialog(System.Windows.Application.Current.MainWindow);
 			}
 			catch (Exception ex)
 			{
 				netExpressLogInfo.log("SF7" + ex.Message);
 				netExpressLogInfo.log("SF7" + ex.StackTrace);
 			}
-			bool? flag2 = flag;
 			// True only when the user confirmed the dialog. Cancel, a closed dialog or null all
 			// cancel the download.
-			if (flag2.GetValueOrDefault() && flag2 != null)
+			if (confirmado == true)
 			{
 				netExpressLogInfo.log("SF7");
-				nsILocalFile localFile = this.SaveFile(e, saveFileDialog.FileName);
+				this.SaveFile(e, saveFileDialog.FileName);
 			}
 			else
 			{
@@ -462,22 +416,22 @@ namespace App
 			// the navigation is cancelled. Only DocumentCompleted sets it back to true.
 			host.SetPageLoaded(false);
 			netExpressLogInfo.log("ONG3");
-			int num = new DomainXmlProcessor().ValidateUrl(uri.ToString());
-			if (num == 1)
+			int resultadoValidacao = new DomainXmlProcessor().ValidateUrl(uri.ToString());
+			if (resultadoValidacao == 1)
 			{
 				netExpressLogInfo.log("ONG4");
 				if (!NetExpressMessageBox.IsOpen)
 				{
-					System.Windows.MessageBoxResult messageBoxResult = NetExpressMessageBox.Show(Messages.BlockedUrlMessage + uri.AbsoluteUri + "\n" + Messages.BlockedUrlDetail, Messages.Title);
+					NetExpressMessageBox.Show(Messages.BlockedUrlMessage + uri.AbsoluteUri + "\n" + Messages.BlockedUrlDetail, Messages.Title);
 					netExpressLogInfo.log("ONG5");
 					new BlockedUrlReporter().Report(uri.ToString());
 				}
 				return false;
 			}
-			if (num == 2)
+			if (resultadoValidacao == 2)
 			{
 				netExpressLogInfo.log("ONG5.1");
-				System.Windows.MessageBoxResult messageBoxResult2 = System.Windows.MessageBox.Show(string.Format(Messages.UnsupportedProtocolMessage, uri.AbsoluteUri), Messages.Title);
+				System.Windows.MessageBox.Show(string.Format(Messages.UnsupportedProtocolMessage, uri.AbsoluteUri), Messages.Title);
 				base.Stop();
 				return false;
 			}
@@ -492,18 +446,18 @@ namespace App
 				if (JavaInfo.podeLigarJavaEmbarcado)
 				{
 					netExpressLogInfo.log("Pagina Jva ativando Jva.");
-					bool flag = UsoJava.openCustomJava();
+					UsoJava.openCustomJava();
 				}
 				else
 				{
 					netExpressLogInfo.log("Pagina Jva desativando Jva.");
-					bool flag2 = UsoJava.disableCustomJava();
+					UsoJava.disableCustomJava();
 				}
 			}
 			else
 			{
 				netExpressLogInfo.log("Disable2 Jva.");
-				bool flag3 = UsoJava.disableCustomJava();
+				UsoJava.disableCustomJava();
 			}
 			netExpressLogInfo.log("Fim runNavigatingJava.");
 			return true;
@@ -547,9 +501,9 @@ namespace App
             if (uri.ToString().Contains("resultadoRemessa.do?acao=recuperar"))
 			{
 				string input = uri.ToString();
-				string[] array;
-				array = input.Split('/');
-				if (array == null)
+				string[] partesUrl;
+				partesUrl = input.Split('/');
+				if (partesUrl == null)
 				{
 					result = false;
 				}
@@ -557,36 +511,36 @@ namespace App
 				{
 					// A single segment means the string had no '/'. In that case the backslash
 					// split is tried, and it also has to give more than one segment.
-					if (array.Length <= 1)
+					if (partesUrl.Length <= 1)
 					{
-						array = input.Split('\\');
-						if (array == null)
+						partesUrl = input.Split('\\');
+						if (partesUrl == null)
 						{
 							result = false;
 							return result;
 						}
-						if (array.Length <= 1)
+						if (partesUrl.Length <= 1)
 						{
 							result = false;
 							return result;
 						}
 					}
-					string[] array2 = "https://172.16.69.59/neap/integrador/transferencia/resultadoRemessa.do?acao=recuperar".Split(new char[]
+					string[] partesModelo = "https://172.16.69.59/neap/integrador/transferencia/resultadoRemessa.do?acao=recuperar".Split(new char[]
 					{
 						'/'
 					});
 					// The template splits into 7 segments. A URL with a deeper or shallower path
 					// returns false before any segment is compared.
-					if (array.Length != array2.Length)
+					if (partesUrl.Length != partesModelo.Length)
 					{
 						result = false;
 						return result;
 					}
-					for (int i = 0; i < array2.Length; i++)
+					for (int i = 0; i < partesModelo.Length; i++)
 					{
 						if (i != 2)
 						{
-							if (array[i] != array2[i])
+							if (partesUrl[i] != partesModelo[i])
 							{
 								result = false;
 								return result;
@@ -610,50 +564,50 @@ namespace App
 			if (uri.ToString().Contains("resultadoRetorno.do?acao=recuperar"))
 			{
 				string input = uri.ToString();
-				string[] array;
-				array = input.Split(new char[]
+				string[] partesUrl;
+				partesUrl = input.Split(new char[]
 				{
 				'/'
 				});
-				if (array == null)
+				if (partesUrl == null)
 				{
 					result = false;
 				}
 				else
 				{
-					if (array.Length <= 1)
+					if (partesUrl.Length <= 1)
 					{
-						array = input.Split(new char[]
+						partesUrl = input.Split(new char[]
 						{
 						'\\'
 						});
-						if (array == null)
+						if (partesUrl == null)
 						{
 							result = false;
 							return result;
 						}
-						if (array.Length <= 1)
+						if (partesUrl.Length <= 1)
 						{
 							result = false;
 							return result;
 						}
 					}
-					string[] array2 = "https://172.16.69.59/neap/integrador/transferencia/resultadoRetorno.do?acao=recuperar".Split(new char[]
+					string[] partesModelo = "https://172.16.69.59/neap/integrador/transferencia/resultadoRetorno.do?acao=recuperar".Split(new char[]
 					{
 						'/'
 					});
-					if (array.Length != array2.Length)
+					if (partesUrl.Length != partesModelo.Length)
 					{
 						result = false;
 						return result;
 					}
 					// Host-independent comparison, as in IsTransferRemessaResult, against the
 					// "resultadoRetorno" path.
-					for (int i = 0; i < array2.Length; i++)
+					for (int i = 0; i < partesModelo.Length; i++)
 					{
 						if (i != 2)
 						{
-							if (array[i] != array2[i])
+							if (partesUrl[i] != partesModelo[i])
 							{
 								result = false;
 								return result;
@@ -680,39 +634,39 @@ namespace App
 		/// </summary>
 		private string ExtractSignaturePrefix(string url)
 		{
-			string text = "https://172.16.69.59/neap/integrador/login.do?acao=verificarDesbloqueioMaster&assinatura=SIGNATURE_PLACEHOLDER&numeroCPF=00000000000&idLog=2017265202604";
-			string[] array = url.Split(new char[]
+			string modelo = "https://172.16.69.59/neap/integrador/login.do?acao=verificarDesbloqueioMaster&assinatura=SIGNATURE_PLACEHOLDER&numeroCPF=00000000000&idLog=2017265202604";
+			string[] partesUrl = url.Split(new char[]
 			{
 				'='
 			});
-			if (array == null)
+			if (partesUrl == null)
 			{
 				return null;
 			}
-			if (array.Length <= 1)
+			if (partesUrl.Length <= 1)
 			{
 				return null;
 			}
-			string[] array2 = text.Split(new char[]
+			string[] partesModelo = modelo.Split(new char[]
 			{
 				'='
 			});
-			if (array2 == null)
+			if (partesModelo == null)
 			{
 				return null;
 			}
-			if (array2.Length <= 1)
+			if (partesModelo.Length <= 1)
 			{
 				return null;
 			}
-			if (array.Length != array2.Length)
+			if (partesUrl.Length != partesModelo.Length)
 			{
 				return null;
 			}
 			StringBuilder stringBuilder = new StringBuilder();
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < partesUrl.Length; i++)
 			{
-				stringBuilder.Append(array[i]);
+				stringBuilder.Append(partesUrl[i]);
 				// Stopping here, before the next '=' is appended, leaves the prefix ending at
 				// "assinatura" rather than at "assinatura=".
 				if (i == 1)
@@ -733,37 +687,37 @@ namespace App
             bool result;
             if (uri.ToString().Contains("login.do?acao=verificarDesbloqueioMaster"))
 			{
-				string text = uri.ToString();
-				text = this.ExtractSignaturePrefix(text);
-				if (text == null)
+				string prefixo = uri.ToString();
+				prefixo = this.ExtractSignaturePrefix(prefixo);
+				if (prefixo == null)
 				{
 					result = false;
 				}
 				else
 				{
-					string[] array;
-					array = text.Split(new char[]
+					string[] partesUrl;
+					partesUrl = prefixo.Split(new char[]
 					{
 					'/'
 					});
-					if (array == null)
+					if (partesUrl == null)
 					{
 						result = false;
 					}
 					else
 					{
-						if (array.Length <= 0)
+						if (partesUrl.Length <= 0)
 						{
-							array = text.Split(new char[]
+							partesUrl = prefixo.Split(new char[]
 							{
 							'\\'
 							});
-							if (array == null)
+							if (partesUrl == null)
 							{
 								result = false;
 								return result;
 							}
-							if (array.Length <= 0)
+							if (partesUrl.Length <= 0)
 							{
 								result = false;
 								return result;
@@ -771,20 +725,20 @@ namespace App
 						}
 						// This template has no '=' value, so it is compared in the same form
 						// ExtractSignaturePrefix returns. Index 2, the host, is skipped again.
-						string[] array2 = "https://172.16.69.59/neap/integrador/login.do?acao=verificarDesbloqueioMaster&assinatura".Split(new char[]
+						string[] partesModelo = "https://172.16.69.59/neap/integrador/login.do?acao=verificarDesbloqueioMaster&assinatura".Split(new char[]
 						{
 						'/'
 						});
-						if (array.Length != array2.Length)
+						if (partesUrl.Length != partesModelo.Length)
 						{
 							result = false;
 							return result;
 						}
-						for (int i = 0; i < array2.Length; i++)
+						for (int i = 0; i < partesModelo.Length; i++)
 						{
 							if (i != 2)
 							{
-								if (array[i] != array2[i])
+								if (partesUrl[i] != partesModelo[i])
 								{
 									result = false;
 									return result;
@@ -809,29 +763,29 @@ namespace App
             if (uri.ToString().Contains("resultadoRemessa.do?acao=recuperar"))
 			{
 				string input = uri.ToString();
-				string[] array;
-				array = input.Split(new char[]
+				string[] partesUrl;
+				partesUrl = input.Split(new char[]
 				{
 				'/'
 				});
-				if (array == null)
+				if (partesUrl == null)
 				{
 					result = false;
 				}
 				else
 				{
-					if (array.Length <= 1)
+					if (partesUrl.Length <= 1)
 					{
-						array = input.Split(new char[]
+						partesUrl = input.Split(new char[]
 						{
 						'\\'
 						});
-						if (array == null)
+						if (partesUrl == null)
 						{
 							result = false;
 							return result;
 						}
-						if (array.Length <= 1)
+						if (partesUrl.Length <= 1)
 						{
 							result = false;
 							return result;
@@ -839,20 +793,20 @@ namespace App
 					}
 					// This differs from IsTransferRemessaResult only in the "remessa" folder. The
 					// same page name under either folder closes the tab.
-					string[] array2 = "https://172.16.69.59/neap/integrador/remessa/resultadoRemessa.do?acao=recuperar".Split(new char[]
+					string[] partesModelo = "https://172.16.69.59/neap/integrador/remessa/resultadoRemessa.do?acao=recuperar".Split(new char[]
 					{
 						'/'
 					});
-					if (array.Length != array2.Length)
+					if (partesUrl.Length != partesModelo.Length)
 					{
 						result = false;
 						return result;
 					}
-					for (int i = 0; i < array2.Length; i++)
+					for (int i = 0; i < partesModelo.Length; i++)
 					{
 						if (i != 2)
 						{
-							if (array[i] != array2[i])
+							if (partesUrl[i] != partesModelo[i])
 							{
 								result = false;
 								return result;
@@ -927,7 +881,7 @@ namespace App
 			this.ValidateHttps(e.Uri);
 			// Java is switched off again once each document completes, even after RunNavigating
 			// switched it on.
-			bool flag = UsoJava.disableCustomJava();
+			UsoJava.disableCustomJava();
 			netExpressLogInfo.log("Fim NetExpressBrowserGecko_DocumentCompleted");
 		}
 
@@ -943,13 +897,13 @@ namespace App
 			// The same validation is repeated when the title changes, to catch URLs reached
 			// without a Navigating event. A blocked page is replaced by the home URL instead of
 			// being cancelled.
-			int num = new DomainXmlProcessor().ValidateUrl(netExpressWebBrowserGecko.Url.ToString());
-			if (num == 1)
+			int resultadoValidacao = new DomainXmlProcessor().ValidateUrl(netExpressWebBrowserGecko.Url.ToString());
+			if (resultadoValidacao == 1)
 			{
 				netExpressLogInfo.log("ONG4.1: prot nao permitido!");
 				if (!NetExpressMessageBox.IsOpen)
 				{
-					System.Windows.MessageBoxResult messageBoxResult = NetExpressMessageBox.Show(Messages.BlockedUrlMessage + netExpressWebBrowserGecko.Url.AbsoluteUri + "\n" + Messages.BlockedUrlDetail, Messages.Title);
+					NetExpressMessageBox.Show(Messages.BlockedUrlMessage + netExpressWebBrowserGecko.Url.AbsoluteUri + "\n" + Messages.BlockedUrlDetail, Messages.Title);
 					netExpressLogInfo.log("ONG4.2: prot nao permitido!");
 					new BlockedUrlReporter().Report(netExpressWebBrowserGecko.Url.ToString());
 				}
@@ -957,10 +911,10 @@ namespace App
 				netExpressWebBrowserGecko.Navigate(BrowserState.HomeUrl);
 				netExpressLogInfo.log("ONG4.4: prot nao permitido!");
 			}
-			else if (num == 2)
+			else if (resultadoValidacao == 2)
 			{
 				netExpressLogInfo.log("ONG5.1: prot nao permitido!");
-				System.Windows.MessageBoxResult messageBoxResult2 = System.Windows.MessageBox.Show(string.Format(Messages.UnsupportedProtocolMessage, netExpressWebBrowserGecko.Url.ToString()), Messages.Title);
+				System.Windows.MessageBox.Show(string.Format(Messages.UnsupportedProtocolMessage, netExpressWebBrowserGecko.Url.ToString()), Messages.Title);
 				netExpressWebBrowserGecko.Stop();
 			}
 			netExpressLogInfo.log("NBGDTC3: " + this.tabItem.Header);
@@ -994,9 +948,9 @@ namespace App
 
 		protected virtual void OnNovaAbaRequerida(EventArgs e)
 		{
-			if (this.novaAbaRequerida != null)
+			if (this.NovaAbaRequerida != null)
 			{
-				this.novaAbaRequerida(this, e);
+				this.NovaAbaRequerida(this, e);
 			}
 		}
 

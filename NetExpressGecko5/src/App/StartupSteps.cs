@@ -94,7 +94,7 @@ namespace App
             try
             {
                 log.log("RP4");
-                bool result = p.Start();
+                p.Start();
                 log.log("RP5");
                 // Blocks the worker thread until the updater exits, so the Join in RunInstall
                 // waits for the whole installation. The exit code is never read.
@@ -377,7 +377,7 @@ namespace App
                 log.log("A3");
                 // The merge result is not used, so this method returns 0 whatever MergeDomains
                 // reports.
-                int local = dadosTemp.MergeDomains(lstDominios);
+                dadosTemp.MergeDomains(lstDominios);
                 log.log("Fim processarDominioXML");
                 return 0;
             }
@@ -412,8 +412,7 @@ namespace App
                 log.log("Iniciando limpaSujeiraCache2");
 
                 log.log("Cache1");
-                string WYCIWYG = "WYCIWYG";
-                WYCIWYG = WYCIWYG.ToLower();
+                string WYCIWYG = "wyciwyg";
                 log.log("Cache2");
                 if(!urlConvert.ToLower().StartsWith(WYCIWYG))
                 {
@@ -424,7 +423,7 @@ namespace App
                 // The log level is raised for the duration of this method and restored just before
                 // it returns. If an exception escapes first, the raised level stays in effect.
                 NetExpressLogger.getInstance().Logger.SetLevel(LogLevel.INFO);
-                log.log("X: " + removeUltimasDuasBarras(urlConvert));
+                log.log("X: " + ocultaValoresQuery(urlConvert));
                 
                 log.log("Cache4");
                 string[] temp = urlConvert.Split(':');
@@ -440,12 +439,12 @@ namespace App
                         log.log("Cache8");
                         x = "";
                     }
-                    else if (z.Contains("https") || z.ToLower().Contains("https".ToLower()))
+                    else if (z.ToLower().Contains("https"))
                     {
                         log.log("Cache9");
                         x = "https:";
                     }
-                    else if (z.Contains("http") || z.ToLower().Contains("http".ToLower()))
+                    else if (z.ToLower().Contains("http"))
                     {
                         log.log("Cache10");
                         x = "http:";
@@ -455,11 +454,11 @@ namespace App
                         log.log("Cache11");
                         x = z;
                     }
-                    log.log("Cache12: " + removeUltimasDuasBarras(x));
+                    log.log("Cache12: " + ocultaValoresQuery(x));
                     st.Append(x); 
                 }
                 string retorno = st.ToString();
-                log.log("Cache13: " + removeUltimasDuasBarras(retorno));
+                log.log("Cache13: " + ocultaValoresQuery(retorno));
                 log.log("Fim limpaSujeiraCache2");
                 NetExpressLogger.getInstance().Logger.SetLevel(loglevel);
                 return retorno;
@@ -469,7 +468,7 @@ namespace App
             /// Keeps only the text before the first '=' so query values are left out of the logs. A
             /// string without '=' is returned whole.
             /// </summary>
-            private string removeUltimasDuasBarras(string urlConvert)
+            private string ocultaValoresQuery(string urlConvert)
             {
                 string[] len = urlConvert.Split('=');
                 if (len.Length > 1)
@@ -493,7 +492,7 @@ namespace App
                     log.log("VUL0 about blank: " + url);
                     return 0;
                 }
-                log.log("VUL1: " + removeUltimasDuasBarras(url));
+                log.log("VUL1: " + ocultaValoresQuery(url));
                 if (!url.StartsWith("http://"))
                 {
                     if (!url.StartsWith("https://"))
@@ -627,11 +626,11 @@ namespace App
             public int LoadObbPlusConfig()
             {
                 ConfigRepository comp = new ConfigRepository();
-                ConfigOBBPlus zz = comp.LoadObbConfig();
-                if (zz.Id > 0)
+                ConfigOBBPlus configObb = comp.LoadObbConfig();
+                if (configObb.Id > 0)
                 {
                     SessionState sessao = SessionState.GetInstance();
-                    sessao.ConfigObbPlus = zz;
+                    sessao.ConfigObbPlus = configObb;
                 }
                 return 0;
             }

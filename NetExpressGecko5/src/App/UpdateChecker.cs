@@ -90,7 +90,7 @@ namespace App
                 ThreadStart showUpdateDialog = delegate()
                 {
                     logger.log("Há atualização!");
-                    MessageBoxNE dialog = new MessageBoxNE(NetExpressGecko5.Constants.NetExpressConstants.TEXTO_ATUALIZACAO_NE, NetExpressGecko5.Constants.NetExpressConstants.TEXTO_BOTAO_ATUALIAR);
+                    MessageBoxNE dialog = new MessageBoxNE(NetExpressGecko5.Constants.NetExpressConstants.TEXTO_ATUALIZACAO_NE, NetExpressGecko5.Constants.NetExpressConstants.TEXTO_BOTAO_ATUALIZAR);
                     if (dialog.ShowDialog() == true)
                     {
                         try
@@ -100,7 +100,7 @@ namespace App
                             if (retorno != 0)
                             {
                                 logger.log("Apresentou erro. Retorno: " + retorno);
-                                MessageBoxResult messageResult = System.Windows.MessageBox.Show("Apresentou erro. Retorno: " + retorno);
+                                System.Windows.MessageBox.Show("Apresentou erro. Retorno: " + retorno);
                             }
                         }
                         catch (Exception ex)

@@ -3,6 +3,6 @@ namespace NetExpressGecko5.Constants
     static class NetExpressConstants
     {
         public const string TEXTO_ATUALIZACAO_NE = "Há uma nova versão do NetExpress. Deseja atualizar agora?";
-        public const string TEXTO_BOTAO_ATUALIAR = "Atualizar";
+        public const string TEXTO_BOTAO_ATUALIZAR = "Atualizar";
     }
 }
