@@ -53,7 +53,7 @@ namespace NetExpressAtualizacaoExec
                         AppLogger.Write("AtualizacaoForm", ResourceStrings.DecodeString(1168), "Lendo byte array para realizar desserialize do pacote");
                         byte[] bytes = new byte[fs.Length];
 
-                        int n = fs.Read(bytes, 0, bytes.Length);
+                        fs.Read(bytes, 0, bytes.Length);
 
                         Random random = new Random((int)DateTime.Now.Ticks);
 
@@ -106,7 +106,7 @@ namespace NetExpressAtualizacaoExec
                 exec.StartInfo.FileName = e.Feedback.Programa.Caminho;
                 exec.StartInfo.Arguments = e.Feedback.Programa.Argumentos;
                 exec.StartInfo.UseShellExecute = true;
-                bool result = exec.Start();
+                exec.Start();
             }
             finally
             {
@@ -170,7 +170,7 @@ namespace NetExpressAtualizacaoExec
             }
             else if (e.Feedback.Tipo == FeedbackObj.TipoAcao.InstalacaoCompleta)
             {
-                LorneDex.LogInfo log = new LorneDex.LogInfo(NetExpressAtualizacaoExec.Log.NetExpressAtualizacaoExecLogger.Instance, (Object)this);
+                LorneDex.LogInfo log = new LorneDex.LogInfo(NetExpressAtualizacaoExec.Log.NetExpressAtualizacaoExecLogger.Instance, this);
                 log.Funcao = "OnSuccess";
                 log.log("Procedimento finalizado com sucessso", LogLevel.DEBUG);
                 if (lblMensagemProgresso.InvokeRequired)

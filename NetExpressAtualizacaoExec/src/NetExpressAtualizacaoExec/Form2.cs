@@ -31,7 +31,7 @@ namespace NetExpressAtualizacaoExec
 
             FileStream fileStream = new FileStream(dataPath, FileMode.Open);
             byte[] buf = new byte[fileStream.Length];
-            int read = fileStream.Read(buf, 0, buf.Length);
+            fileStream.Read(buf, 0, buf.Length);
             fileStream.Close();
 
             InstallerData updateParams = (InstallerData)Util.ByteArrayToObject(buf);

@@ -47,44 +47,44 @@ namespace NetExpressAtualizacaoExec.Log
             {
                 texto = texto + " [<<<<<<<<<<EXCECAO>>>>>>>>>>]" + " MENSAGEM: " + log.Excecao.Message + " TRACE:" + log.Excecao.StackTrace + " [<<<<<<<<<<FIM EXCECAO>>>>>>>>>>]";
             }
-            bool ret = this.Append(texto);
+            this.Append(texto);
             return true;
         }
 
         private String dateFormat(DateTime time)
         {
             String ret;
-            ret = dayFormat(time.Day);
-            ret = ret + "/" + dayFormat(time.Month);
+            ret = formataDoisDigitos(time.Day);
+            ret = ret + "/" + formataDoisDigitos(time.Month);
             ret = ret + "/" + time.Year;
-            ret = ret + " " + dayFormat(time.Hour);
-            ret = ret + ":" + dayFormat(time.Minute);
-            ret = ret + ":" + dayFormat(time.Second);
-            ret = ret + "." + completaDia(time.Millisecond);
+            ret = ret + " " + formataDoisDigitos(time.Hour);
+            ret = ret + ":" + formataDoisDigitos(time.Minute);
+            ret = ret + ":" + formataDoisDigitos(time.Second);
+            ret = ret + "." + formataTresDigitos(time.Millisecond);
             return ret;
         }
 
-        private String dayFormat(int dia)
+        private String formataDoisDigitos(int valor)
         {
-            if (dia < 10)
+            if (valor < 10)
             {
-                return "0" + dia;
+                return "0" + valor;
             }else
-                return dia + "";
+                return valor + "";
         }
 
-        private String completaDia(int dia)
+        private String formataTresDigitos(int valor)
         {
-            if (dia < 10)
+            if (valor < 10)
             {
-                return "00" + dia;
+                return "00" + valor;
             }
-            else if (dia < 100)
+            else if (valor < 100)
             {
-                return "0" + dia;
+                return "0" + valor;
             }
             else
-                return dia + "";
+                return valor + "";
         }
 
         public void Dispose()

@@ -64,7 +64,7 @@ namespace NetExpressAtualizacaoExec.Log
                 string diretorio = arquivoLog.DirectoryName;
                 if (!Directory.Exists(diretorio))
                 {
-                    DirectoryInfo di = Directory.CreateDirectory(diretorio);
+                    Directory.CreateDirectory(diretorio);
                 }
 
                 // Creating an empty file only when none exists, so an existing file from today is
@@ -164,13 +164,13 @@ namespace NetExpressAtualizacaoExec.Log
                     {
                         // Each prefix of the path that ends in a backslash is a folder, created
                         // when missing.
-                        string[] cmd = urllogEnd.Split('\\');
+                        string[] partesCaminho = urllogEnd.Split('\\');
 
                         string enderecoArquivoLog = "";
                         DirectoryInfo fi;
-                        for (int i = 0; i < cmd.Length - 1; i++)
+                        for (int i = 0; i < partesCaminho.Length - 1; i++)
                         {
-                            enderecoArquivoLog += cmd[i] + "\\";
+                            enderecoArquivoLog += partesCaminho[i] + "\\";
                             fi = new DirectoryInfo(enderecoArquivoLog);
                             if (!fi.Exists)
                             {

@@ -14,14 +14,14 @@ namespace NetExpressAtualizacaoExec.Log
         {
             this.ClearAppenders();
 
-            FSetConfigs(dataPath);
+            SetConfigs(dataPath);
 
 
         }
 
-        private void FSetConfigs(string dataPath)
+        private void SetConfigs(string dataPath)
         {
-            NetExpressAtualizacaoExecConfigLog aux = new NetExpressAtualizacaoExecConfigLog(dataPath);
+            new NetExpressAtualizacaoExecConfigLog(dataPath);
             this.SetLevel(NetExpressAtualizacaoExecConfigLog.getLogLevel());
             LorneDex.appends.FileAppender app = new LorneDex.appends.FileAppender(NetExpressAtualizacaoExecConfigLog.getEndLog());
             this.AddAppender(app);
