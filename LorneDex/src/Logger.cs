@@ -38,7 +38,7 @@ namespace LorneDex
         {
             // Building ConfigLog fills the static settings read on the next lines, so it must come
             // first.
-            Util.ConfigLog config = new Util.ConfigLog(end);
+            new Util.ConfigLog(end);
             _appenders = new List<appends.Appender>();
             SetLevel(Util.ConfigLog.getLogLevel());
             appends.FileAppender appender = new appends.FileAppender(Util.ConfigLog.getEndLog());
@@ -81,28 +81,28 @@ namespace LorneDex
         {
             // Matching ignores case; an unknown name leaves the current level unchanged.
             if (level == null) level = "DEBUG";
-            string level2 = level.ToUpper();
-            if (level2.Equals("DEBUG"))
+            string levelName = level.ToUpper();
+            if (levelName.Equals("DEBUG"))
             {
                 _level = LogLevel.DEBUG;
                 return;
             }
-            if (level2.Equals("INFO"))
+            if (levelName.Equals("INFO"))
             {
                 _level = LogLevel.INFO;
                 return;
             }
-            if (level2.Equals("WARN"))
+            if (levelName.Equals("WARN"))
             {
                 _level = LogLevel.WARN;
                 return;
             }
-            if (level2.Equals("ERROR"))
+            if (levelName.Equals("ERROR"))
             {
                 _level = LogLevel.ERROR;
                 return;
             }
-            if (level2.Equals("FATAL"))
+            if (levelName.Equals("FATAL"))
             {
                 _level = LogLevel.FATAL;
                 return;

@@ -69,12 +69,12 @@ namespace LorneDex.appends
             // The path is split on every dot, so only the text after the last dot is kept as the
             // extension; for "C:\Logs\log.log" on 5 March 2024 the new name is
             // "C:\Logs\log20240305.log", and a path without any dot just ends with the date.
-            string[] iten = nomeArquivo.Split('.');
-            string end = iten.Length > 1 ? "." + iten[iten.Length - 1] : "";
-            string novoNome = iten[0];
-            for (int i = 1; i < iten.Length - 1; i++)
+            string[] partes = nomeArquivo.Split('.');
+            string extensao = partes.Length > 1 ? "." + partes[partes.Length - 1] : "";
+            string novoNome = partes[0];
+            for (int i = 1; i < partes.Length - 1; i++)
             {
-                novoNome += "." + iten[i];
+                novoNome += "." + partes[i];
             }
             FileInfo arq = new FileInfo(nomeArquivo);
             novoNome += arq.LastWriteTime.Year;
@@ -94,7 +94,7 @@ namespace LorneDex.appends
             {
                 novoNome += arq.LastWriteTime.Day;
             }
-            novoNome += end;
+            novoNome += extensao;
             try
             {
                 // If the dated name already exists the move fails silently and the old file keeps
@@ -138,7 +138,7 @@ namespace LorneDex.appends
             // Each optional part is added only when set: empty strings and a line number of -1 are
             // the "unset" values that LogInfo starts with.
             string texto = "(";
-            texto += GetString(log.Time) + ")";
+            texto += FormatarData(log.Time) + ")";
             if (log.Classe.Length > 0)
             {
                 texto += " - Classe: [" + log.Classe + "]";
@@ -194,7 +194,7 @@ namespace LorneDex.appends
         /// Formats as dd/MM/yyyy HH:mm:ss.fff, e.g. 5 March 2024 09:07:03.045 gives "05/03/2024
         /// 09:07:03.045".
         /// </summary>
-        string GetString(DateTime dateTime)
+        string FormatarData(DateTime dateTime)
         {
             string texto;
             texto = Completar(dateTime.Day);
@@ -203,7 +203,7 @@ namespace LorneDex.appends
             texto += " " + Completar(dateTime.Hour);
             texto += ":" + Completar(dateTime.Minute);
             texto += ":" + Completar(dateTime.Second);
-            texto += "." + CompletarMiliSsegundo(dateTime.Millisecond);
+            texto += "." + CompletarMilissegundo(dateTime.Millisecond);
             return texto;
         }
 
@@ -219,7 +219,7 @@ namespace LorneDex.appends
         /// <summary>
         /// Pads milliseconds to three digits: 7 becomes "007", 45 becomes "045".
         /// </summary>
-        string CompletarMiliSsegundo(int num)
+        string CompletarMilissegundo(int num)
         {
             if (num < 10)
             {
