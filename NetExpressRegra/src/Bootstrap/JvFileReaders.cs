@@ -68,9 +68,8 @@ namespace Bootstrap
                 JvChave jvChave = jvJson.ParseJSONJvChave(text, StringResources.GetString(3936));
                 return jvChave;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string text2 = ex.ToString();
             }
             return null;
         }

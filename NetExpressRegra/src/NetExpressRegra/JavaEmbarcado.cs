@@ -357,15 +357,15 @@ namespace NetExpressRegra
                     logger.log("NetExpressJvJson.habilitarJvEmbarcado() - operations disabling, JVCHAVE Found");
                     logger.log("NetExpressJvJson.habilitarJvEmbarcado() - enable java custom (Manual Config 2)");
                     this.javaEmbarcado = true;
-                    Boolean retEnable = UsoJava.openCustomJava();
+                    UsoJava.openCustomJava();
                 }
-                else if (JavaInfo.jvChave.Opcoesjv == 1)
+                else if (JavaInfo.jvChave.Opcoesjv == (int)PropriedadeChaveEnum.LIGADO)
                 {
-                    Boolean retEnable = UsoJava.openCustomJava();
+                    UsoJava.openCustomJava();
                     this.javaEmbarcado = true;
                     logger.log("NetExpressJvJson.habilitarJvEmbarcado() - enable java custom (Opcoesjv => 1)");
                 }
-                else if (JavaInfo.jvChave.Opcoesjv == 3)
+                else if (JavaInfo.jvChave.Opcoesjv == (int)PropriedadeChaveEnum.EXCECAO)
                 {
                     logger.log("NetExpressJvJson.habilitarJvEmbarcado() - desabilitar java custom (Opcoesjv => 3)");
                     JvAnalize jvAnalize = new JvAnalize();
@@ -384,7 +384,7 @@ namespace NetExpressRegra
 
                     }
                 }
-                else if (JavaInfo.jvChave.Opcoesjv == 2)
+                else if (JavaInfo.jvChave.Opcoesjv == (int)PropriedadeChaveEnum.DESLIGADO)
                 {
                     logger.log("NetExpressJvJson.habilitarJvEmbarcado() - desabilitar java custom (Opcoesjv => 2)");
                     this.javaEmbarcado = false;
@@ -393,7 +393,7 @@ namespace NetExpressRegra
             else
             {
                 logger.log("NetExpressJvJson.habilitarJvEmbarcado() - jvchave está NULO");
-                Boolean retEnable = UsoJava.disableCustomJava();
+                UsoJava.disableCustomJava();
                 this.javaEmbarcado = false;
             }
             // The plugin state and JavaInfo.podeLigarJavaEmbarcado are always set from the final

@@ -62,8 +62,6 @@ namespace NetExpressRegra.JvJson
         {
             JToken jObject = JObject.Parse(stringFullOfJson);
 
-            JvVersion version = new JvVersion();
-
             string versionJson = (string)jObject.SelectToken("wlist.Version");
             // The cast throws if WlistExceptions is present but not an array.
             JArray exceptions = (JArray)jObject.SelectToken("wlist.WlistExceptions");
@@ -102,12 +100,12 @@ namespace NetExpressRegra.JvJson
                     string value = (string)jtoken.Value;
                     // Case-insensitive: "True" and "TRUE" give true, any other text gives false; a
                     // null value throws.
-                    version.ResetArquivoManual = value.ToLower() == "true" ? true : false;
+                    version.ResetArquivoManual = value.ToLower() == "true";
                 }
                 else if (jtoken.Name == "AccessHttpPages")
                 {
                     string value = (string)jtoken.Value;
-                    version.AccessHttpPages = value.ToLower() == "true" ? true : false;
+                    version.AccessHttpPages = value.ToLower() == "true";
                 }
             }
             return version;

@@ -40,14 +40,14 @@ namespace NetExpressRegra.JvJson
             switch(param)
             {
                 case "ligado":
-                    propriedadeChave = 1;
+                    propriedadeChave = (int)PropriedadeChaveEnum.LIGADO;
                     break;
                 case "desligado":
-                    propriedadeChave = 2;
+                    propriedadeChave = (int)PropriedadeChaveEnum.DESLIGADO;
                     break;
                 // Only the exact spelling "excection" maps to EXCECAO.
                 case "excection":
-                    propriedadeChave = 3;
+                    propriedadeChave = (int)PropriedadeChaveEnum.EXCECAO;
                     break;
                 default:
                     break;
