@@ -43,11 +43,11 @@ namespace NetExpress.Tests
         }
 
         [Fact]
-        public void CheckJavaVersionInClientReadsTheJvProgramAgainstTheRanges()
+        public void CheckJavaVersionInClientReadsTheJavaProgramAgainstTheRanges()
         {
             string pasta = Path.Combine(Path.GetTempPath(), "jv-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(pasta);
-            string jv = Path.Combine(pasta, "jv");
+            string jv = Path.Combine(pasta, "java");
             File.WriteAllText(jv, "#!/bin/sh\necho \"java version \\\"$JV_VERSAO\\\"\" >&2\n");
             Process.Start("chmod", "+x \"" + jv + "\"").WaitForExit();
             Environment.SetEnvironmentVariable("PATH", pasta + ":" + Environment.GetEnvironmentVariable("PATH"));

@@ -33,7 +33,7 @@ namespace NetExpressRegra.JvJson
 
         }
         /// <summary>
-        /// Runs "jv -version" hidden. Any start failure is swallowed and false is returned, leaving
+        /// Runs "java -version" hidden. Any start failure is swallowed and false is returned, leaving
         /// the list unchanged. True only on exit code 0.
         /// </summary>
         private bool _Executar()
@@ -44,7 +44,7 @@ namespace NetExpressRegra.JvJson
             {
                 process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 process.StartInfo.CreateNoWindow = true;
-                process.StartInfo.FileName = "jv";
+                process.StartInfo.FileName = "java";
                 process.StartInfo.UseShellExecute = false;
                 process.StartInfo.RedirectStandardOutput = true;
                 process.StartInfo.RedirectStandardError = true;
@@ -59,7 +59,7 @@ namespace NetExpressRegra.JvJson
                 // The parameterless WaitForExit also waits for the redirected streams to reach end
                 // of file, so every line is in the list before it is returned.
                 process.WaitForExit();
-                executar = process.ExitCode == 0 ? true : false;
+                executar = process.ExitCode == 0;
             }
             catch
             { }
