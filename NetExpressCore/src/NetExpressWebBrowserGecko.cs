@@ -27,16 +27,16 @@ namespace NetExpressCore
         }
 
 
-        private void onNssError(Object sender, GeckoNSSErrorEventArgs newsse)
+        private void onNssError(Object sender, GeckoNSSErrorEventArgs e)
         {
             NetExpressWebBrowserGecko gwb = (NetExpressWebBrowserGecko)sender;
 
-            if (newsse.Uri.AbsoluteUri.StartsWith("svn"))
+            if (e.Uri.AbsoluteUri.StartsWith("svn"))
             {
-                CertOverrideService.RememberRecentBadCert(newsse.Uri);
+                CertOverrideService.RememberRecentBadCert(e.Uri);
 
-                gwb.Navigate(newsse.Uri.AbsoluteUri);
-                newsse.Handled = true;
+                gwb.Navigate(e.Uri.AbsoluteUri);
+                e.Handled = true;
             }
 
             // A certificate error on a page is never accepted: the certificate is invalid.

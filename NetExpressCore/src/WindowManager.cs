@@ -18,7 +18,7 @@ namespace NetExpressCore
 
             //Carrega configurações do gecko
             GeckoConfiguracoes configuracoes = new GeckoConfiguracoes();
-            Int32 res = configuracoes.carregar();
+            configuracoes.carregar();
 
             log.log("Certificado preenchido, sucesso");
             log.log("Configurações do gecko carregadas");

@@ -15,11 +15,10 @@ namespace NetExpressCore.Favicon
         {
         }
 
-        public Image getFavIcon2(String favIconUrl)
+        public Image GetFavIconByDomain(String favIconUrl)
         {
             String urlFavicon = @"http://www.google.com/s2/favicons?domain=" + favIconUrl;
-            Bitmap myBit = new ImageFavicon().GetFavIcon(urlFavicon);
-            return myBit;
+            return new ImageFavicon().GetFavIcon(urlFavicon);
         }
 
         public Image GetFavIcon ( GeckoWebBrowser myBrowser ) 
@@ -33,8 +32,7 @@ namespace NetExpressCore.Favicon
 
 			        try
 			        {
-                        Bitmap myBit = new ImageFavicon().GetFavIcon ( faviconUrlFromPage );
-                        return myBit;
+                        return new ImageFavicon().GetFavIcon ( faviconUrlFromPage );
 			        }
 			        catch ( Exception ) {
 			        }
@@ -71,7 +69,7 @@ namespace NetExpressCore.Favicon
 	        }
 
 	        if ( !_found ) {
-		        _url = base_container_address = base_container_address + @"favicon.ico";
+		        _url = base_container_address + @"favicon.ico";
 	        }
 
 	        return _url;
