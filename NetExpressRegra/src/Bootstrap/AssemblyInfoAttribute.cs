@@ -1,4 +1,3 @@
-using NetExpressCommonUtils.Log;
 using System;
 
 namespace Bootstrap

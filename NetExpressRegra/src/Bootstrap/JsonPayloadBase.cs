@@ -1,4 +1,3 @@
-using Bootstrap;
 using System;
 namespace Bootstrap
 {

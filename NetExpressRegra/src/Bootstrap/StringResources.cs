@@ -1,4 +1,3 @@
-using Bootstrap;
 using System;
 using System.IO;
 using System.Reflection;

@@ -22,9 +22,9 @@ namespace NetExpressRegra
         {
             try
             {
-                JObject o = JObject.Parse(stringFullOfJson);
+                JObject.Parse(stringFullOfJson);
             }
-            catch (Exception er)
+            catch (Exception)
             {
                 return false;
             }
@@ -48,14 +48,13 @@ namespace NetExpressRegra
             // would overwrite the earlier fields.
             foreach (JProperty item in from JProperty item in obj.SelectToken(caminho)
                                        where item.Name == "1p0"
-                                       let propName = item.Name
                                        select item)
             {
                 // exe name
                 #region Objetos
                 JToken element = item.Value;
-                string jsonRoomId = (string)element.SelectToken("NomeExecutavel");
-                string jsonCheckExecutable = (string)element.SelectToken("Url");
+                string nomeExecutavel = (string)element.SelectToken("NomeExecutavel");
+                string url = (string)element.SelectToken("Url");
                 JArray jsonURLs = (JArray)element.SelectToken("UrlsDepends");
                 JArray jsonPackages = (JArray)element.SelectToken("Packages");
                 string hashAtualizador = (string)element.SelectToken("HashUrl");
@@ -66,8 +65,8 @@ namespace NetExpressRegra
                 // field is mandatory.
                 bool feedbackWindow = (bool)element.SelectToken("FeedbackWindow");
                 #endregion
-                updateInfo.NomeExecutavel = jsonRoomId;
-                updateInfo.Url = jsonCheckExecutable;
+                updateInfo.NomeExecutavel = nomeExecutavel;
+                updateInfo.Url = url;
                 
                 updateInfo.DataAtual = dataAtual;
                 updateInfo.DataLimite = dataLimite;                
@@ -95,7 +94,7 @@ namespace NetExpressRegra
                 updateInfo.HashAtualizador = hashAtualizador;
                 // Case-insensitive comparison, so "TRUE" and "True" both count as true. A missing
                 // IsExe makes ToUpper throw.
-                updateInfo.IsExe = isExe.ToUpper() == "true".ToUpper();
+                updateInfo.IsExe = isExe.ToUpper() == "TRUE";
                 updateInfo.FeedbackWindow = feedbackWindow;
             }
             return updateInfo;

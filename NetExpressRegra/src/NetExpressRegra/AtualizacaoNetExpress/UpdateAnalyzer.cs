@@ -9,15 +9,15 @@ namespace NetExpressRegra.AtualizacaoNetExpress
         /// <summary>
         /// The JSON is parsed once, in the constructor, and the result kept in updateInfo.
         /// </summary>
-        public UpdateAnalyzer(string jsonFromWebSerivce)
+        public UpdateAnalyzer(string jsonFromWebService)
         {
-            this.parseJSON(jsonFromWebSerivce);
+            this.parseJSON(jsonFromWebService);
         }
 
-        private void parseJSON(string jsonFromWebSerivce)
+        private void parseJSON(string jsonFromWebService)
         {
             JsonNetExpress jsonNetExpress = new JsonNetExpress();
-            this.updateInfo = jsonNetExpress.ParseJSON(jsonFromWebSerivce);
+            this.updateInfo = jsonNetExpress.ParseJSON(jsonFromWebService);
         }
 
     }

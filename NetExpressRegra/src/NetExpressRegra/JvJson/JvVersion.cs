@@ -21,9 +21,7 @@ namespace NetExpressRegra.JvJson
 
         public void setVersion(string value)
         {
-            int ll = 0;
-            ll = Int32.Parse(value);
-            this.m_iVersion = ll;
+            this.m_iVersion = Int32.Parse(value);
         }
 
         public int getVersion()
@@ -33,9 +31,7 @@ namespace NetExpressRegra.JvJson
 
         public void setRange1(string value)
         {
-            int ll = 0;
-            ll = Int32.Parse(value);
-            this.m_iRange1 = ll;
+            this.m_iRange1 = Int32.Parse(value);
         }
 
         public int getRange1()
@@ -45,9 +41,7 @@ namespace NetExpressRegra.JvJson
 
         public void setRange2(string value)
         {
-            int ll = 0;
-            ll = Int32.Parse(value);
-            this.m_iRange2 = ll;
+            this.m_iRange2 = Int32.Parse(value);
         }
 
         public int getRange2()

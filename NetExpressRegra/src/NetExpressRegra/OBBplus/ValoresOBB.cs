@@ -41,9 +41,9 @@ namespace NetExpressRegra.OBBplus
         {
             if (String.IsNullOrEmpty(urlToRequestOBB)) return null;
             if (String.IsNullOrEmpty(portaToRequestOBB)) return null;
-            UriBuilder builder2 = new UriBuilder("http://" + urlToRequestOBB + ".com/o-obb-ws");
-            builder2.Port = Int32.Parse(portaToRequestOBB);
-            return builder2.Uri;
+            UriBuilder builder = new UriBuilder("http://" + urlToRequestOBB + ".com/o-obb-ws");
+            builder.Port = Int32.Parse(portaToRequestOBB);
+            return builder.Uri;
         }
     }
 }

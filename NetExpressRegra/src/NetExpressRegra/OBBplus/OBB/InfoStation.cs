@@ -51,7 +51,7 @@ namespace NetExpressRegra.OBBplus.OBB
         /// </summary>
         public NetworkInterface GetNetworkInterface()
         {
-            NetworkInterface[] nicArr = NetworkInterface.GetAllNetworkInterfaces().ToArray();
+            NetworkInterface[] nicArr = NetworkInterface.GetAllNetworkInterfaces();
             if (nicArr == null) return null;
             foreach (NetworkInterface item in nicArr)
             { 
@@ -73,7 +73,7 @@ namespace NetExpressRegra.OBBplus.OBB
             List<string> retorno = new List<string>();
             foreach (IPAddress theaddress in addresslist)
             {
-                if (IPAddress.Parse(theaddress.ToString()).AddressFamily == AddressFamily.InterNetwork)
+                if (theaddress.AddressFamily == AddressFamily.InterNetwork)
                 {
                     IPInterfaceProperties ips = GetNetworkInterfaceProperties();
                     // Without a gateway interface no address counts as active, so empty is
