@@ -37,9 +37,9 @@ namespace NetExpressGecko5.WindowNE {
             this._newbg.Width = (int)this.Width - 15;
             this._newbg.Height = (int)this.Height - 15;
             this._newbg.Location = new System.Drawing.Point(1, 1);
-            System.Windows.Forms.Integration.WindowsFormsHost BrowserHost = new System.Windows.Forms.Integration.WindowsFormsHost();
-            BrowserHost.Child = this._newbg;
-            this.Content = BrowserHost;
+            System.Windows.Forms.Integration.WindowsFormsHost formsHost = new System.Windows.Forms.Integration.WindowsFormsHost();
+            formsHost.Child = this._newbg;
+            this.Content = formsHost;
             this.Show();
             logPopUpCriar.log("Fim New");
             return _newbg;

@@ -79,7 +79,7 @@ namespace NetExpressGecko5.Menu_Opcoes.Configuracao_da_Aplicacao
             App.ConfigRepository parametrosManager = new App.ConfigRepository();
             // The value is stored as the lowercase text "true" or "false"; the return code is not
             // checked.
-            int returnSPPOPUPSupdate = parametrosManager.SaveCookieLimit(ObterSePodeGerarPopap.ToString().Trim().ToLower());
+            parametrosManager.SaveCookieLimit(ObterSePodeGerarPopap.ToString().Trim().ToLower());
 
 
         }
@@ -95,7 +95,7 @@ namespace NetExpressGecko5.Menu_Opcoes.Configuracao_da_Aplicacao
             App.ConfigRepository parametrosManager = new App.ConfigRepository();
             // The value is stored as "true" or "false" through SaveInitialFavorite; the return
             // code is ignored.
-            int returnTecladoupdate = parametrosManager.SaveInitialFavorite(ObterSePodeGerarOTeclado.ToString().Trim().ToLower());
+            parametrosManager.SaveInitialFavorite(ObterSePodeGerarOTeclado.ToString().Trim().ToLower());
 
 
         }
@@ -196,8 +196,7 @@ namespace NetExpressGecko5.Menu_Opcoes.Configuracao_da_Aplicacao
                         valorQueNaoZerou = cookieUtils.NumeroLinhasAntes;    
                     }
                     
-                    MessageBoxResult messageBoxResultLimpezaCookie =
-                        MessageBox.Show(
+                    MessageBox.Show(
                         "Foram " + valorQueNaoZerou + " cookie(s) removido(s) com sucesso.",
                         "Aplicativo Zenleria");
                     return;
@@ -212,8 +211,7 @@ namespace NetExpressGecko5.Menu_Opcoes.Configuracao_da_Aplicacao
 
 
             // Reached only when both attempts left rows in the table.
-            MessageBoxResult messageBoxResultLimpezaCookieErro =
-                MessageBox.Show(
+            MessageBox.Show(
                     "Cookies não foram removidos com sucesso.",
                     "Aplicativo Zenleria");
 
@@ -222,7 +220,7 @@ namespace NetExpressGecko5.Menu_Opcoes.Configuracao_da_Aplicacao
         private void removerFavorito_Click(object sender, RoutedEventArgs e)
         {
             App.ConfigRepository parametroManager = new App.ConfigRepository();
-            int retornoSPDeleteFavorito = parametroManager.ClearFavorites();
+            parametroManager.ClearFavorites();
             // The in-memory favourite is cleared along with the stored one, and the label is then
             // rebuilt from the repository.
             App.BrowserState.Favorite = null;
@@ -453,7 +451,7 @@ namespace NetExpressGecko5.Menu_Opcoes.Configuracao_da_Aplicacao
                 return;
             }
 
-            MessageBoxResult resultAuth = MessageBox.Show(
+            MessageBox.Show(
                             App.Messages.JV_OPCAO_ABRIR_CONFIG_ALTERADO
                 );
             

@@ -126,7 +126,7 @@ namespace NetExpressGecko5.Menu_Opcoes.ConfiguracoesAdicionais
                 log.log("OK4");
                 // Unchecking and pressing OK always removes the stored setting and hides the
                 // indicator, whatever was there before.
-                int numLinhasExcluidas = configOBBplusBll.ClearObbConfig();
+                configOBBplusBll.ClearObbConfig();
                 log.log("OK5");
                 SessionState.GetInstance().ImgOBB.Visibility = Visibility.Hidden;
             }
@@ -144,7 +144,7 @@ namespace NetExpressGecko5.Menu_Opcoes.ConfiguracoesAdicionais
                 catch (Exception erro)
                 {
                     log.log("OK8: " + erro.StackTrace);
-                    MessageBoxResult result = System.Windows.MessageBox.Show("Erro em tentativa de acesso ao servidor. Messagem: " + erro.Message);
+                    System.Windows.MessageBox.Show("Erro em tentativa de acesso ao servidor. Messagem: " + erro.Message);
                     datatreatedok = false;
                 }
 
@@ -223,10 +223,10 @@ namespace NetExpressGecko5.Menu_Opcoes.ConfiguracoesAdicionais
         /// <returns>
         /// True when the server field is filled.
         /// </returns>
-        private bool ServidorIsEmpty()
+        private bool ServidorIsFilled()
         {
             string servidor = this.ServerTextBox.Text;
-            if (servidor == string.Empty || servidor.ToLower().Trim() == "https://".ToLower().Trim())
+            if (servidor == string.Empty || servidor.ToLower().Trim() == "https://")
             {
                 return false;
             }
@@ -244,9 +244,9 @@ namespace NetExpressGecko5.Menu_Opcoes.ConfiguracoesAdicionais
         {
             // An unfilled server field stops here, before any network call, and the stored
             // configuration is left as it was.
-            if (!this.ServidorIsEmpty())
+            if (!this.ServidorIsFilled())
             {
-                MessageBoxResult result = System.Windows.MessageBox.Show("Campo não preenchido corretamente!");
+                System.Windows.MessageBox.Show("Campo não preenchido corretamente!");
                 return false;
             }
 
@@ -264,7 +264,7 @@ namespace NetExpressGecko5.Menu_Opcoes.ConfiguracoesAdicionais
             string info = nwobb.Processar(obbinfo);
             // Any reply containing "@Erro:", in any letter case, counts as a server error. The
             // stored configuration is cleared so a stale server is not kept.
-            if (info.ToUpper().Contains("@Erro:".ToUpper()))
+            if (info.ToUpper().Contains("@ERRO:"))
             {
                 System.Windows.MessageBox.Show(info);
                 ConfigRepository configOBBplusBll = new ConfigRepository();
