@@ -33,7 +33,7 @@ namespace App
 
 		private static string lastWindowUrl;
 
-		private GeckoBrowserView.NavigationState navigationState;
+		private NavigationState navigationState;
 
 		private BrowserHost browserHost;
 
@@ -267,7 +267,7 @@ namespace App
 					this.openInCurrentBrowser = true;
 					this.navigationState.IsRedirectPending = false;
 				}
-				if (e.Uri.ToUpper().Contains("salvarComo".ToUpper()))
+				if (e.Uri.ToUpper().Contains("SALVARCOMO"))
 				{
 					this.ignoreNewWindow = true;
 				}
@@ -349,19 +349,18 @@ namespace App
 			netExpressLogInfo.Funcao = "CanEnableButtons";
 			netExpressLogInfo.log("Iniciando CanEnableButtons");
 			netExpressLogInfo.log("AEB1");
-            GeckoBrowserView browser = browserView;
             netExpressLogInfo.log("AEB2");
             this.backButton.IsEnabled = true;
 			netExpressLogInfo.log("AEB3");
 			this.forwardButton.IsEnabled = true;
 			netExpressLogInfo.log("AEB4");
-			if (!browser.CanGoBack)
+			if (!browserView.CanGoBack)
 			{
 				netExpressLogInfo.log("AEB5");
 				this.backButton.IsEnabled = false;
 			}
 			netExpressLogInfo.log("AEB6");
-			if (!browser.CanGoForward)
+			if (!browserView.CanGoForward)
 			{
 				netExpressLogInfo.log("AEB7");
 				this.forwardButton.IsEnabled = false;

@@ -103,7 +103,7 @@ namespace App
             catch (Exception ex)
             {
                 // Failures from Start or WaitForExit are logged and reported to the caller.
-                log.log("Erro: " + ex.Message.ToString() + "\n" + ex.StackTrace.ToString());
+                log.log("Erro: " + ex.Message + "\n" + ex.StackTrace.ToString());
                 return false;
             }
             finally
